@@ -1,0 +1,15 @@
+/// <summary>
+/// Collection set reward row. RewardList is kept as raw text.
+/// </summary>
+public class CollectionLevelModel
+{
+    public int Id;
+
+    public int CollectinId;
+
+    public int Set;
+
+    public int RewardCoins;
+
+    public string RewardList;
+}

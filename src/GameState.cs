@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class GameState {
+    public enum State{
+        GameInit,
+        GameStart,
+        GamePause,
+        GameOver
+    }
+}

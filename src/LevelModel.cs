@@ -1,0 +1,9 @@
+/// <summary>
+/// Level record, one Count per level Id.
+/// </summary>
+public class LevelModel
+{
+    public int Id;
+
+    public int Count;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class UICheckItemVIew : MonoBehaviour
+{
+    public CheckModel checkModel;
+}

@@ -1,0 +1,60 @@
+using UnityEngine;
+
+public class UICodeXPopView : MonoBehaviour
+{
+    public delegate void OnCloseDelegate();
+    public MonsterModel model;
+    private Transform content;
+
+    public OnCloseDelegate onCloseDel;
+     
+    public void Init()
+    {
+        content = transform.FindChild("content");
+
+        UnityEngine.Object so = Resources.Load("Prefab/monster2D/monster_" + model.Id.ToString());
+        GameObject a = Instantiate(so) as GameObject;
+
+        a.transform.parent = content.FindChild("pic");
+        a.transform.localPosition = Vector3.zero;
+        a.transform.localScale = new Vector3(1, 1, 1);
+
+        content.FindChild("name").GetComponent<SpriteText>().Text = model.Name;
+        content.FindChild("bg").GetComponent<UIButton>().scriptWithMethodToInvoke = this;
+        content.FindChild("bg").GetComponent<UIButton>().methodToInvoke = "OnClickClose";
+
+
+        UnityEngine.Object soz = Resources.Load("Prefab/MonsterDes/" + model.Id.ToString());
+        GameObject b = Instantiate(soz) as GameObject;
+        b.transform.parent = content;
+        b.transform.localPosition = new Vector3(0, -2.53f, -0.1f);
+        b.transform.localScale = new Vector3(1, 1, 1);
+    }
+
+    /// <summary>
+    ///  关闭
+    /// </summary> 
+    public void OnClickClose()
+    {
+        if (onCloseDel != null)
+        {
+            onCloseDel();
+        } 
+
+        content.FindChild("bg").GetComponent<UIButton>().methodToInvoke = string.Empty;
+        GetComponent<UIPopView>().Destroy();
+    }
+
+
+    public void InvokeToClick()
+    {
+        content.FindChild("bg").GetComponent<UIButton>().methodToInvoke = string.Empty;
+
+        Invoke("ResetToClick", 1);
+    }
+
+    void ResetToClick()
+    {
+        content.FindChild("bg").GetComponent<UIButton>().methodToInvoke = "OnClickClose";
+    }
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class UITutorialtip : MonoBehaviour {
+
+	public delegate void OnClickGetReward();
+	public OnClickGetReward getreward;
+	private UIButton btn;
+	void Awake(){
+		btn = transform.Find("back").GetComponent<UIButton>();
+		btn.scriptWithMethodToInvoke = this;
+		btn.methodToInvoke = "Close";
+	}
+	public void Close(){
+
+		getreward();
+		Destroy(gameObject);
+	}
+
+}
