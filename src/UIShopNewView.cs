@@ -157,7 +157,7 @@ public class UIShopNewView : MonoBehaviour,IUIView{
 	
 	private void Special1Back(string message){
 		WelneTo.Valdedor4GameSmsPay.PayCallbackParams pcp = new WelneTo.Valdedor4GameSmsPay.PayCallbackParams(message);
-		if(pcp.result == WelneTo.Valdedor4GameSmsPay.PayResult.Succeeded){
+		if(pcp.result == WelneTo.Valdedor4GameSmsPay.PayCallbackParams.Result.PaySuccess){
 			ItemModel itemModel = SystemConfig.GetItemById(6010);
 			BuyItem(itemModel);
 		}
@@ -186,7 +186,7 @@ public class UIShopNewView : MonoBehaviour,IUIView{
 	
 	private void Coin1Back(string message){
 		WelneTo.Valdedor4GameSmsPay.PayCallbackParams pcp = new WelneTo.Valdedor4GameSmsPay.PayCallbackParams(message);
-		if(pcp.result == WelneTo.Valdedor4GameSmsPay.PayResult.Succeeded){
+		if(pcp.result == WelneTo.Valdedor4GameSmsPay.PayCallbackParams.Result.PaySuccess){
 			ItemModel itemModel = SystemConfig.GetItemById(6000);
 			BuyItem(itemModel);
 		}
@@ -203,7 +203,7 @@ public class UIShopNewView : MonoBehaviour,IUIView{
 	
 	private void Coin2Back(string message){
 		WelneTo.Valdedor4GameSmsPay.PayCallbackParams pcp = new WelneTo.Valdedor4GameSmsPay.PayCallbackParams(message);
-		if(pcp.result == WelneTo.Valdedor4GameSmsPay.PayResult.Succeeded){
+		if(pcp.result == WelneTo.Valdedor4GameSmsPay.PayCallbackParams.Result.PaySuccess){
 			ItemModel itemModel = SystemConfig.GetItemById(6001);
 			BuyItem(itemModel);
 		}
@@ -220,7 +220,7 @@ public class UIShopNewView : MonoBehaviour,IUIView{
 	
 	private void Coin3Back(string message){
 		WelneTo.Valdedor4GameSmsPay.PayCallbackParams pcp = new WelneTo.Valdedor4GameSmsPay.PayCallbackParams(message);
-		if(pcp.result == WelneTo.Valdedor4GameSmsPay.PayResult.Succeeded){
+		if(pcp.result == WelneTo.Valdedor4GameSmsPay.PayCallbackParams.Result.PaySuccess){
 			ItemModel itemModel = SystemConfig.GetItemById(6003);
 			BuyItem(itemModel);
 		}
@@ -238,7 +238,7 @@ public class UIShopNewView : MonoBehaviour,IUIView{
 	public void Item1Back(string message){
 		WelneTo.Valdedor4GameSmsPay.IsPaid(message);
 		WelneTo.Valdedor4GameSmsPay.PayCallbackParams pcp = new WelneTo.Valdedor4GameSmsPay.PayCallbackParams(message);
-		if(pcp.result == WelneTo.Valdedor4GameSmsPay.PayResult.Succeeded){
+		if(pcp.result == WelneTo.Valdedor4GameSmsPay.PayCallbackParams.Result.PaySuccess){
 			ItemModel itemModel = SystemConfig.GetItemById(6006);
 			BuyItem(itemModel);
 		}
@@ -259,7 +259,7 @@ public class UIShopNewView : MonoBehaviour,IUIView{
 	
 	public void Item2Back(string message){
 		WelneTo.Valdedor4GameSmsPay.PayCallbackParams pcp = new WelneTo.Valdedor4GameSmsPay.PayCallbackParams(message);
-		if(pcp.result == WelneTo.Valdedor4GameSmsPay.PayResult.Succeeded){
+		if(pcp.result == WelneTo.Valdedor4GameSmsPay.PayCallbackParams.Result.PaySuccess){
 			ItemModel itemModel = SystemConfig.GetItemById(6007);
 			BuyItem(itemModel);
 		}
@@ -276,7 +276,7 @@ public class UIShopNewView : MonoBehaviour,IUIView{
 	
 	public void Item3Back(string message){
 		WelneTo.Valdedor4GameSmsPay.PayCallbackParams pcp = new WelneTo.Valdedor4GameSmsPay.PayCallbackParams(message);
-		if(pcp.result == WelneTo.Valdedor4GameSmsPay.PayResult.Succeeded){
+		if(pcp.result == WelneTo.Valdedor4GameSmsPay.PayCallbackParams.Result.PaySuccess){
 			ItemModel itemModel = SystemConfig.GetItemById(6008);
 			BuyItem(itemModel);
 		}
@@ -293,7 +293,7 @@ public class UIShopNewView : MonoBehaviour,IUIView{
 	
 	public void Item4Back(string message){
 		WelneTo.Valdedor4GameSmsPay.PayCallbackParams pcp = new WelneTo.Valdedor4GameSmsPay.PayCallbackParams(message);
-		if(pcp.result == WelneTo.Valdedor4GameSmsPay.PayResult.Succeeded){
+		if(pcp.result == WelneTo.Valdedor4GameSmsPay.PayCallbackParams.Result.PaySuccess){
 			ItemModel itemModel = SystemConfig.GetItemById(6011);
 			BuyItem(itemModel);
 		}
@@ -310,7 +310,7 @@ public class UIShopNewView : MonoBehaviour,IUIView{
 	
 	public void Item5Back(string message){
 		WelneTo.Valdedor4GameSmsPay.PayCallbackParams pcp = new WelneTo.Valdedor4GameSmsPay.PayCallbackParams(message);
-		if(pcp.result == WelneTo.Valdedor4GameSmsPay.PayResult.Succeeded){
+		if(pcp.result == WelneTo.Valdedor4GameSmsPay.PayCallbackParams.Result.PaySuccess){
 			ItemModel itemModel = SystemConfig.GetItemById(6012);
 			BuyItem(itemModel);
 		}
@@ -327,7 +327,7 @@ public class UIShopNewView : MonoBehaviour,IUIView{
 	
 	private void Item6Back(string message){
 		WelneTo.Valdedor4GameSmsPay.PayCallbackParams pcp = new WelneTo.Valdedor4GameSmsPay.PayCallbackParams(message);
-		if(pcp.result == WelneTo.Valdedor4GameSmsPay.PayResult.Succeeded){
+		if(pcp.result == WelneTo.Valdedor4GameSmsPay.PayCallbackParams.Result.PaySuccess){
 			ItemModel itemModel = SystemConfig.GetItemById(6001);
 			BuyItem(itemModel);
 		}
