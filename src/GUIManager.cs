@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -45,7 +46,7 @@ public class GUIManager : MonoBehaviour, IEventListener
         switch (evt.GetEventName())
         {
             case "gui_init":
-                InitGUI();
+                StartCoroutine(InitGUI());
                 break;
             case "update_user_info":
                 topView.UpdateInfo();
@@ -93,7 +94,8 @@ public class GUIManager : MonoBehaviour, IEventListener
     }
 
     #region init
-    private void InitGUI()
+    //其他管理器在下一帧的Start中注册事件，之后才开始游戏
+    private IEnumerator InitGUI()
     {
         topView = Global.loader.Get(Config.UI_TOP, true).AddComponent<TopUIView>();
         topView.menuDel = OpenMenu;
@@ -110,6 +112,8 @@ public class GUIManager : MonoBehaviour, IEventListener
         fullBarView.fullDel = () => EventManager.Instance.SendEvent(new GameEvent("full_point"));
 
         levelupView = Global.loader.Get(Config.LEVEL_UP).AddComponent<LevelupView>();
+
+        yield return null;
 
         Destroy(Global.ui_Cover);
         EventManager.Instance.SendEvent(new GameEvent("start_game"));
@@ -352,7 +356,7 @@ public class GUIManager : MonoBehaviour, IEventListener
         foreach (string reward in level.RewardList.Split('|').Where(r => r.Length > 0))
         {
             string[] values = reward.Split(',');
-            System.Collections.Hashtable item = new System.Collections.Hashtable();
+            Hashtable item = new Hashtable();
             item["itemid"] = values[0];
             item["count"] = values[1];
             EventManager.Instance.SendEvent(new GameEvent("add_item", item));
@@ -494,19 +498,10 @@ public class GUIManager : MonoBehaviour, IEventListener
             if (coins > 0)
             {
                 AddCoin(coins);
-                Invoke("NotifyOfflineCoin", 1f);
-                offlineCoins = coins;
+                EventManager.Instance.SendEvent(new GameEvent("notify_normal", Config.L_GAINED_COINS.Replace("%num%", coins.ToString())));
             }
         }
         user.lastAddCoinTime = now;
-    }
-
-    private int offlineCoins;
-
-    //通知队列在NotifyManager的Start中才创建
-    private void NotifyOfflineCoin()
-    {
-        EventManager.Instance.SendEvent(new GameEvent("notify_normal", Config.L_GAINED_COINS.Replace("%num%", offlineCoins.ToString())));
     }
 
     //在线时金币少于COIN_MAX_PROVIDE，每COIN_ONLINE_INTERVAL秒一个金币

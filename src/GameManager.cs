@@ -980,7 +980,7 @@ public class GameManager : MonoBehaviour, IEventListener
                     Global.UserData.userItems.Add(new UserItemModel(itemId));
                 }
             }
-            else if (itemId >= 9000 && itemId < 9004)
+            else if (itemId >= 9000 && itemId <= 9004)
             {
                 BonusModel model = SystemConfig.GetBonusByItemId(itemId);
                 foreach(UserItemModel item in model.Reward){
