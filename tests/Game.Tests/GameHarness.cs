@@ -46,6 +46,16 @@ public sealed class GameHarness : IDisposable
         Start.Boot(ApiUrl, DataDir, seed, !online);
     }
 
+    // A plain-JSON save of a player past the tutorial, as `change` leaves it, for the next Boot.
+    public void SavePlayer(Action<UserModel> change = null)
+    {
+        SystemConfig.LoadingConfigs();
+        var user = new UserModel { tutorialCompleteStep = Config.TUTORIAL_TOTAL_STEP };
+        change?.Invoke(user);
+        Directory.CreateDirectory(Path.Combine(DataDir, "user"));
+        File.WriteAllText(Path.Combine(DataDir, "user", "data.json"), LitJson.JsonMapper.ToJson(user));
+    }
+
     // Runs play's commands, one a line, and returns what they print.
     public string Run(params string[] lines) => string.Concat(lines.Select(Program.Command));
 
