@@ -1,5 +1,6 @@
 /* Stand-in for libwelneto_4_game.so, the native library of the carrier SMS-pay SDK (WelneTo /
  * Valdedor4Game) that the scripts in src/WelneTo reach through [DllImport("welneto_4_game")].
+ * Only the functions that the game's calls reach are here.
  *
  * It pays nothing: Pay answers "failed" (what 1) and IsPaid is false, unless a test marked the
  * product paid through Welneto_TestMarkPaid. No option, environment variable or setting marks a
@@ -21,7 +22,6 @@ typedef void (*UnitySendMessageFn)(const char *obj, const char *method, const ch
 static UnitySendMessageFn send_message = NULL;
 
 static char *pay_obj = NULL, *pay_method = NULL;   /* SetPayCallback */
-static char *exit_obj = NULL, *exit_method = NULL; /* SetExitGameCallback */
 
 /* The product ids of Yodo1Manager; paid[i] is set only by Welneto_TestMarkPaid. */
 static const char *const products[] = {
@@ -48,12 +48,6 @@ static void replace(char **slot, const char *value)
     *slot = value ? strdup(value) : NULL;
 }
 
-/* Strings returned to C# are freed by the marshaller with free(), so each call gives a copy. */
-static char *copy(const char *s)
-{
-    return strdup(s);
-}
-
 /* ---- for the host and for tests (not part of the real SDK) ---- */
 
 EXPORT void Welneto_SetUnitySendMessage(UnitySendMessageFn fn)
@@ -77,57 +71,13 @@ EXPORT void Welneto_TestReset(void)
     memset(paid, 0, sizeof(paid));
     replace(&pay_obj, NULL);
     replace(&pay_method, NULL);
-    replace(&exit_obj, NULL);
-    replace(&exit_method, NULL);
-}
-
-/* ---- WelneToManager ---- */
-
-EXPORT void WelneTo_Init(const char *appKey, const char *appSecret)
-{
-    (void)appKey;
-    (void)appSecret;
-}
-
-EXPORT void WelneTo_Refresh(void)
-{
 }
 
 /* ---- Valdedor4GameBasic ---- */
 
-EXPORT void Valdedor4GameBasic_Init(void)
-{
-}
-
-/* Nothing in the game compares these; a neutral name that claims no carrier. */
-EXPORT char *Valdedor4GameBasic_GetChannelName(void)
-{
-    return copy("standin");
-}
-
-EXPORT char *Valdedor4GameBasic_GetPublishChannelName(void)
-{
-    return copy("standin");
-}
-
-/* The real SDK shows its exit dialog; there is none here and nothing in the game calls it. */
-EXPORT void Valdedor4GameBasic_ExitGame(void)
-{
-}
-
-EXPORT void Valdedor4GameBasic_SetExitGameCallback(const char *objName, const char *methodName)
-{
-    replace(&exit_obj, objName);
-    replace(&exit_method, methodName);
-}
-
 EXPORT BOOL32 Valdedor4GameBasic_IsMusicAvailable(void)
 {
     return 1;
-}
-
-EXPORT void Valdedor4GameBasic_Destroy(void)
-{
 }
 
 /* ---- Valdedor4GameSmsPay ---- */
@@ -136,12 +86,6 @@ EXPORT void Valdedor4GameSmsPay_SetPayCallback(const char *gameObjName, const ch
 {
     replace(&pay_obj, gameObjName);
     replace(&pay_method, methodName);
-}
-
-EXPORT void Valdedor4GameSmsPay_RemovePayCallback(void)
-{
-    replace(&pay_obj, NULL);
-    replace(&pay_method, NULL);
 }
 
 EXPORT void Valdedor4GameSmsPay_Pay(const char *productId)
@@ -162,38 +106,4 @@ EXPORT BOOL32 Valdedor4GameSmsPay_IsPaid(const char *productId)
 {
     int i = product_index(productId);
     return i >= 0 && paid[i];
-}
-
-/* ---- Valdedor4GameCommunity: pages that do not exist here ---- */
-
-EXPORT void Valdedor4GameCommunity_ShowCommunity(void)
-{
-}
-
-EXPORT void Valdedor4GameCommunity_ShowRankPage(const char *rankId)
-{
-    (void)rankId;
-}
-
-EXPORT void Valdedor4GameCommunity_ShowMoreGamesPage(void)
-{
-}
-
-EXPORT void Valdedor4GameCommunity_SubmitScore(const char *rankId, int score)
-{
-    (void)rankId;
-    (void)score;
-}
-
-EXPORT void Valdedor4GameCommunity_SubmitAchievement(const char *achievement)
-{
-    (void)achievement;
-}
-
-EXPORT void Valdedor4GameCommunity_ShowAchievementPage(void)
-{
-}
-
-EXPORT void Valdedor4GameCommunity_ShowRecommendGamePage(void)
-{
 }
