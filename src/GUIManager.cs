@@ -64,6 +64,7 @@ public class GUIManager : MonoBehaviour, IEventListener
             case "ui_show":
                 if ((string)evt.GetEventInfo() == "full_bar")
                 {
+                    fullBarView.SetValue(Global.UserData.fullPoints);
                     fullBarView.Show();
                 }
                 break;
@@ -115,6 +116,9 @@ public class GUIManager : MonoBehaviour, IEventListener
 
         yield return null;
 
+        //满盘条显示存档的满盘点数（FullBarView.Start之后）
+        fullBarView.SetValue(Global.UserData.fullPoints);
+
         Destroy(Global.ui_Cover);
         EventManager.Instance.SendEvent(new GameEvent("start_game"));
 
@@ -132,6 +136,11 @@ public class GUIManager : MonoBehaviour, IEventListener
             menuView = Global.loader.Get(Config.UI_MENU).AddComponent<MenuView>();
             menuView.closeDel = CloseMenu;
             menuView.iconDel = OpenScreen;
+        }
+        //打开着或正在关闭（0.2秒后才回到缓存）时不再打开
+        else if (isMenuOpen || menuView.isUse)
+        {
+            return;
         }
         isMenuOpen = true;
         menuView.Open();
@@ -487,9 +496,13 @@ public class GUIManager : MonoBehaviour, IEventListener
     #endregion
 
     #region free coins
+    //离线金币算完之后才开始在线送金币（否则Update先把lastAddCoinTime改成现在）
+    private bool offlineCoinDone;
+
     //离线期间每COIN_OFFLINE_INTERVAL秒一个金币
     private void OfflineCoin()
     {
+        offlineCoinDone = true;
         int now = SystemConfig.GetSystemTIme();
         UserModel user = Global.UserData;
         if (user.lastAddCoinTime > 0 && user.coin < Config.COIN_MAX_PROVIDE)
@@ -507,7 +520,7 @@ public class GUIManager : MonoBehaviour, IEventListener
     //在线时金币少于COIN_MAX_PROVIDE，每COIN_ONLINE_INTERVAL秒一个金币
     private void ProvideCoin()
     {
-        if (topView == null)
+        if (!offlineCoinDone)
         {
             return;
         }
