@@ -31,6 +31,9 @@ public class GUIManager : MonoBehaviour, IEventListener
     private Dictionary<int, UIContentView> screens = new Dictionary<int, UIContentView>();
     private bool isMenuOpen;
 
+    //离线金币算完之后才开始在线送金币（否则Update先把lastAddCoinTime改成现在）
+    private bool offlineCoinDone;
+
     void Awake()
     {
         RegisterEvents();
@@ -242,26 +245,17 @@ public class GUIManager : MonoBehaviour, IEventListener
             case 6001:
                 AddCoin(300);
                 break;
-            case 6002:
-                AddCoin(200);
-                break;
             case 6003:
                 AddCoin(500);
                 break;
-            case 6004:
-                AddCoin(80);
-                break;
-            case 6009:
-                AddCoin(1000);
-                break;
             case 6006:
-                SetShooting(1, true);
+                RigUiBuy(3);
                 break;
             case 6007:
-                EventManager.Instance.SendEvent(new GameEvent("add_777_time", BUY_777_TIME));
+                RigUiBuy(1);
                 break;
             case 6008:
-                EventManager.Instance.SendEvent(new GameEvent("add_wall_time", BUY_WALL_TIME));
+                RigUiBuy(2);
                 break;
             case 6010:
                 user.buyNewPacks++;
@@ -496,9 +490,6 @@ public class GUIManager : MonoBehaviour, IEventListener
     #endregion
 
     #region free coins
-    //离线金币算完之后才开始在线送金币（否则Update先把lastAddCoinTime改成现在）
-    private bool offlineCoinDone;
-
     //离线期间每COIN_OFFLINE_INTERVAL秒一个金币
     private void OfflineCoin()
     {

@@ -321,9 +321,6 @@ namespace UnityEngine
             invokes.RemoveAll(t => t.owner == (object)owner && (method == null || t.method == method));
         }
 
-        internal static bool IsInvoking(MonoBehaviour owner, string method) =>
-            invokes.Any(t => t.owner == (object)owner && t.method == method);
-
         // Finds a method by name, private ones and those of base classes included; with an
         // argument, a one-parameter form is preferred.
         internal static MethodInfo FindMethod(Type type, string name, object arg)

@@ -11,7 +11,6 @@ using System.Reflection;
 namespace UnityEngine
 {
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-    public enum Space { World, Self }
 
     public class Object
     {
@@ -41,14 +40,6 @@ namespace UnityEngine
         }
 
         public static Object Instantiate(Object original) => Prefabs.Clone(original);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            Object copy = Prefabs.Clone(original);
-            Transform t = copy is GameObject go ? go.transform : ((Component)copy).transform;
-            t.position = position;
-            t.rotation = rotation;
-            return copy;
-        }
     }
 
     public sealed class GameObject : Object
@@ -184,8 +175,6 @@ namespace UnityEngine
         public Animation animation => GetComponent<Animation>();
         public Rigidbody rigidbody => GetComponent<Rigidbody>();
         public Renderer renderer => GetComponent<Renderer>();
-        public Camera camera => GetComponent<Camera>();
-        public Collider collider => GetComponent<Collider>();
     }
 
     public class Component : Object
@@ -198,17 +187,12 @@ namespace UnityEngine
         public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
 
         public T GetComponent<T>() where T : Component => m_GameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
         public T[] GetComponents<T>() where T : Component => m_GameObject.GetComponents<T>();
-        public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
         public void SendMessage(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessage(methodName, value, options); }
 
         public Animation animation => m_GameObject.animation;
         public Rigidbody rigidbody => m_GameObject.rigidbody;
         public Renderer renderer => m_GameObject.renderer;
-        public Camera camera => m_GameObject.camera;
-        public Collider collider => m_GameObject.collider;
     }
 
     public class Behaviour : Component
@@ -260,15 +244,12 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(string methodName) { EngineHost.StopCoroutines(this, methodName); }
-        public void StopAllCoroutines() { EngineHost.StopCoroutines(this, null); }
 
         public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time, -1); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineHost.AddInvoke(this, methodName, time, repeatRate); }
         public void CancelInvoke() { EngineHost.CancelInvoke(this, null); }
         public void CancelInvoke(string methodName) { EngineHost.CancelInvoke(this, methodName); }
-        public bool IsInvoking(string methodName) => EngineHost.IsInvoking(this, methodName);
 
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class Transform : Component, IEnumerable
@@ -305,7 +286,6 @@ namespace UnityEngine
             }
         }
 
-        public Transform root => parentInternal == null ? this : parentInternal.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
@@ -344,20 +324,9 @@ namespace UnityEngine
             return new Vector3(s.x != 0 ? local.x / s.x : 0, s.y != 0 ? local.y / s.y : 0, s.z != 0 ? local.z / s.z : 0);
         }
 
-        public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            position += relativeTo == Space.Self ? rotation * translation : translation;
-        }
-        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
+        public void Translate(Vector3 translation) { position += rotation * translation; }
 
-        public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
-        public void Rotate(Vector3 eulers, Space relativeTo)
-        {
-            Quaternion q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self) m_LocalRotation = m_LocalRotation * q;
-            else rotation = q * rotation;
-        }
+        public void Rotate(Vector3 eulers) { m_LocalRotation = m_LocalRotation * Quaternion.Euler(eulers); }
         public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 
         // Finds a child by path; on a placeholder the missing children are made (blank, active, at

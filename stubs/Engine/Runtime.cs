@@ -14,7 +14,6 @@ namespace UnityEngine
     public enum KeyCode { None, Escape, Home, F, H, L, S, V }
     public enum PlayMode { StopSameLayer, StopAll }
     public enum AnimationPlayMode { Stop, Queue, Mix }
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
     public enum AudioRolloffMode { Logarithmic, Linear }
 
     public static class Time
@@ -74,7 +73,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
     }
 
@@ -124,7 +122,6 @@ namespace UnityEngine
 
         // Gravity and forces move nothing: the host moves bodies (its `move` command).
         public void AddForce(Vector3 force) { }
-        public void AddForce(Vector3 force, ForceMode mode) { }
     }
 
     public class ParticleEmitter : Component
@@ -136,9 +133,7 @@ namespace UnityEngine
     public class Animation : Behaviour
     {
         public bool isPlaying => false;
-        public bool Play() => true;
         public bool Play(string animation) => true;
-        public bool Play(PlayMode mode) => true;
         public bool Play(string animation, PlayMode mode) => true;
         public bool Play(string animation, AnimationPlayMode mode) => true;
         public void Stop() { }
@@ -199,7 +194,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 5;
-        public bool orthographic = true;
 
         public Vector3 ScreenToWorldPoint(Vector3 p)
         {
