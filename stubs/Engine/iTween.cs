@@ -3,10 +3,9 @@
 // ScaleFrom, RotateTo, RotateFrom, FadeTo, FadeFrom, ShakePosition, ShakeScale, ShakeRotation in
 // their Hash and short forms; Stop. Each call adds an iTween component to its target that waits
 // its delay in game time, then changes the value linearly over its time (every ease type runs
-// linear) and ends exactly on the end value; then it sends `oncomplete` and is removed.
-// Hash keys (any case, as iTween): position (a Vector3 or a Transform), scale, rotation, alpha,
-// amount, time (1 s when absent, iTween's default), delay, easetype, islocal, oncomplete,
-// oncompletetarget, oncompleteparams.
+// linear) and ends exactly on the end value; then it is removed.
+// Hash keys (any case, as iTween): position, scale, rotation, alpha, amount, time (1 s when
+// absent, iTween's default), delay, easetype.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -26,13 +25,11 @@ public class iTween : MonoBehaviour
     // of T seconds started with it ends, never one frame later.
     const double Leeway = 1e-5;
 
-    static readonly List<iTween> tweens = new List<iTween>();
     static readonly System.Random shakeRandom = new System.Random(0);
 
     Kind kind;
     Hashtable args;
     float delay, time;
-    bool isLocal;
     double elapsed;
     bool running, done;
 
@@ -78,10 +75,8 @@ public class iTween : MonoBehaviour
         if (!target) return;
         args = Clean(args);
         Transform t = target.transform;
-        bool local = IsLocal(args);
-        Vector3 current = local ? t.localPosition : t.position;
-        Vector3 start = args.Contains("position") ? PositionArg(args["position"]) : current;
-        if (local) t.localPosition = start; else t.position = start;
+        Vector3 current = t.position;
+        if (args.Contains("position")) t.position = (Vector3)args["position"];
         args["position"] = current;
         Launch(target, args, Kind.Move);
     }
@@ -202,11 +197,6 @@ public class iTween : MonoBehaviour
         foreach (iTween tween in target.GetComponents<iTween>()) tween.Dispose();
     }
 
-    public static void Stop()
-    {
-        foreach (iTween tween in tweens.ToArray()) tween.Dispose();
-    }
-
     // ---- the tween ----
 
     // Keys in lower case and numbers as floats, as iTween cleans its arguments.
@@ -223,10 +213,6 @@ public class iTween : MonoBehaviour
         return clean;
     }
 
-    static bool IsLocal(Hashtable args) => args.Contains("islocal") && (bool)args["islocal"];
-
-    static Vector3 PositionArg(object value) => value is Transform t ? t.position : (Vector3)value;
-
     static iTween Launch(GameObject target, Hashtable args, Kind kind)
     {
         if (!target) return null;
@@ -235,8 +221,6 @@ public class iTween : MonoBehaviour
         tween.args = args;
         tween.time = args.Contains("time") ? (float)args["time"] : 1f;
         tween.delay = args.Contains("delay") ? (float)args["delay"] : 0f;
-        tween.isLocal = IsLocal(args);
-        tweens.Add(tween);
         return tween;
     }
 
@@ -275,15 +259,15 @@ public class iTween : MonoBehaviour
         switch (kind)
         {
             case Kind.Move:
-                from = isLocal ? tr.localPosition : tr.position;
-                to = args.Contains("position") ? PositionArg(args["position"]) : from;
+                from = tr.position;
+                to = args.Contains("position") ? (Vector3)args["position"] : from;
                 break;
             case Kind.Scale:
                 from = tr.localScale;
                 to = args.Contains("scale") ? (Vector3)args["scale"] : from;
                 break;
             case Kind.Rotate:
-                from = isLocal ? tr.localEulerAngles : tr.eulerAngles;
+                from = tr.eulerAngles;
                 to = args.Contains("rotation") ? (Vector3)args["rotation"] : from;
                 break;
             case Kind.Fade:
@@ -298,7 +282,7 @@ public class iTween : MonoBehaviour
                 }
                 break;
             case Kind.ShakePosition:
-                from = isLocal ? tr.localPosition : tr.position;
+                from = tr.position;
                 to = args.Contains("amount") ? (Vector3)args["amount"] : Vector3.zero;
                 break;
             case Kind.ShakeScale:
@@ -327,20 +311,20 @@ public class iTween : MonoBehaviour
         switch (kind)
         {
             case Kind.Move:
-                if (isLocal) tr.localPosition = from + (to - from) * p; else tr.position = from + (to - from) * p;
+                tr.position = from + (to - from) * p;
                 break;
             case Kind.Scale:
                 tr.localScale = from + (to - from) * p;
                 break;
             case Kind.Rotate:
-                if (isLocal) tr.localEulerAngles = from + (to - from) * p; else tr.eulerAngles = from + (to - from) * p;
+                tr.eulerAngles = from + (to - from) * p;
                 break;
             case Kind.Fade:
                 for (int i = 0; i < renderers.Length; i++)
                     if (renderers[i] != null) SetAlpha(renderers[i], alphaFrom[i] + (alphaTo[i] - alphaFrom[i]) * p);
                 break;
             case Kind.ShakePosition:
-                if (isLocal) tr.localPosition = from + Shake(to * (1 - p)); else tr.position = from + Shake(to * (1 - p));
+                tr.position = from + Shake(to * (1 - p));
                 break;
             case Kind.ShakeScale:
                 tr.localScale = from + Shake(to * (1 - p));
@@ -351,7 +335,7 @@ public class iTween : MonoBehaviour
         }
     }
 
-    // The exact end value, then `oncomplete`, then the component goes.
+    // The exact end value, then the component goes.
     void Complete()
     {
         Transform tr = transform;
@@ -359,7 +343,7 @@ public class iTween : MonoBehaviour
         {
             case Kind.Move:
             case Kind.ShakePosition:
-                if (isLocal) tr.localPosition = kind == Kind.Move ? to : from; else tr.position = kind == Kind.Move ? to : from;
+                tr.position = kind == Kind.Move ? to : from;
                 break;
             case Kind.Scale:
                 tr.localScale = to;
@@ -368,11 +352,7 @@ public class iTween : MonoBehaviour
                 tr.localScale = from;
                 break;
             case Kind.Rotate:
-                if (hasEndRotation)
-                {
-                    if (isLocal) tr.localRotation = endRotation; else tr.rotation = endRotation;
-                }
-                else if (isLocal) tr.localEulerAngles = to;
+                if (hasEndRotation) tr.rotation = endRotation;
                 else tr.eulerAngles = to;
                 break;
             case Kind.ShakeRotation:
@@ -384,26 +364,13 @@ public class iTween : MonoBehaviour
                 break;
         }
         Dispose();
-
-        if (args.Contains("oncomplete") && args["oncomplete"] is string method)
-        {
-            GameObject receiver = args["oncompletetarget"] as GameObject;
-            if (receiver == null) receiver = gameObject;
-            receiver.SendMessage(method, args["oncompleteparams"], SendMessageOptions.DontRequireReceiver);
-        }
     }
 
     void Dispose()
     {
         done = true;
         running = false;
-        tweens.Remove(this);
         Destroy(this);
-    }
-
-    void OnDestroy()
-    {
-        tweens.Remove(this);
     }
 
     static Vector3 Shake(Vector3 amount)
