@@ -7,6 +7,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
 using UnityEngine;
@@ -55,6 +56,10 @@ public sealed class GameHarness : IDisposable
         Directory.CreateDirectory(Path.Combine(DataDir, "user"));
         File.WriteAllText(Path.Combine(DataDir, "user", "data.json"), LitJson.JsonMapper.ToJson(user));
     }
+
+    // The SMS-pay stand-in's exports for tests: mark a product paid, forget every mark.
+    [DllImport("welneto_4_game")] public static extern int Welneto_TestMarkPaid(string productId);
+    [DllImport("welneto_4_game")] public static extern void Welneto_TestReset();
 
     // Runs play's commands, one a line, and returns what they print.
     public string Run(params string[] lines) => string.Concat(lines.Select(Program.Command));

@@ -1,15 +1,12 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Runtime.InteropServices;
 using UnityEngine;
 using Xunit;
 
 // Job 9's shop (SMS pay), collection exchange and settings, driven as a player past the tutorial.
 public class ShopTests
 {
-    [DllImport("welneto_4_game")] static extern int Welneto_TestMarkPaid(string productId);
-    [DllImport("welneto_4_game")] static extern void Welneto_TestReset();
 
     const string Shop = "ui_shop/content/ui_shop_content(Clone)/";
     const string Row = "ui_collection/content/scrolllist/ui_collection_content(Clone)/";
@@ -66,7 +63,7 @@ public class ShopTests
         using var game = Boot();
         try
         {
-            Assert.Equal(1, Welneto_TestMarkPaid("product_money100"));
+            Assert.Equal(1, GameHarness.Welneto_TestMarkPaid("product_money100"));
             game.Run("click ui_top/menu/menu", "wait 1", "click ui_menu/content/icon1", "wait 1",
                 "click " + Shop + "title/t2", "click " + Shop + "view2/Coin1", "wait 0.5");
             Assert.Equal(200, Global.UserData.coin);
@@ -74,7 +71,7 @@ public class ShopTests
             Assert.Equal(Config.L_PURCHASE_SUCCESS, GameObject.Find("ui_alert").transform.Find("content/txt").GetComponent<SpriteText>().Text);
             Assert.Equal(200, SavedPlayer(game).coin);
         }
-        finally { Welneto_TestReset(); }
+        finally { GameHarness.Welneto_TestReset(); }
     }
 
     // What each product holds (GUIManager.BuyItem), every product paid but product_money200: its
@@ -87,7 +84,7 @@ public class ShopTests
         {
             foreach (string p in new[] { "product_special", "product_money100", "product_money300", "product_money500",
                 "product_succession", "product_lucky_777", "product_hulan", "product_spider", "product_earthquake" })
-                Welneto_TestMarkPaid(p);
+                GameHarness.Welneto_TestMarkPaid(p);
             game.Run("click ui_top/play", "wait 1");
             BuyAll(game);
             var u = Global.UserData;
@@ -97,7 +94,7 @@ public class ShopTests
             Assert.True(u.continuousShooting);
             Assert.True(u.left777Time > 0 && u.leftWallTime > 0);
         }
-        finally { Welneto_TestReset(); }
+        finally { GameHarness.Welneto_TestReset(); }
     }
 
     static int Count(int card) => Global.UserData.userItems.First(i => i.itemId == card).count;

@@ -1,13 +1,10 @@
 using System.IO;
-using System.Runtime.InteropServices;
 using UnityEngine;
 using Xunit;
 
 // A new player's tutorial to its end, and the paid unlock at Yodo1Manager.ActivateLevel.
 public class TutorialTests
 {
-    [DllImport("welneto_4_game")] static extern int Welneto_TestMarkPaid(string productId);
-    [DllImport("welneto_4_game")] static extern void Welneto_TestReset();
 
     [Fact]
     public void NewPlayerPlaysTheTutorialToItsEnd()
@@ -66,7 +63,7 @@ public class TutorialTests
     [Fact]
     public void UnpaidUnlockHoldsTheLevelAndGoesBackToTheCover()
     {
-        Welneto_TestReset();
+        GameHarness.Welneto_TestReset();
         using var game = PlayerAtTheGate();
         Assert.True(Global.UserData.isActivateFail);
         bool cover = false;
@@ -85,8 +82,8 @@ public class TutorialTests
     [Fact]
     public void PaidUnlockGivesTheLevelAndEightyCoins()
     {
-        Welneto_TestReset();
-        Welneto_TestMarkPaid(Yodo1Manager.product_unlock);
+        GameHarness.Welneto_TestReset();
+        GameHarness.Welneto_TestMarkPaid(Yodo1Manager.product_unlock);
         try
         {
             using var game = PlayerAtTheGate();
@@ -100,7 +97,7 @@ public class TutorialTests
         }
         finally
         {
-            Welneto_TestReset();
+            GameHarness.Welneto_TestReset();
         }
     }
 }
