@@ -33,8 +33,7 @@ namespace UnityEngine
     {
         internal static Touch[] touchList = new Touch[0];
         internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
-        internal static readonly HashSet<KeyCode> keysHeld = new HashSet<KeyCode>();
-        internal static bool mouseDown, mouseHeld;
+        internal static bool mouseDown;
 
         public static Touch[] touches => touchList.ToArray();
         public static int touchCount => touchList.Length;
@@ -42,9 +41,9 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; internal set; }
         public static Vector3 acceleration { get; internal set; }
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
-        public static bool GetKey(KeyCode key) => keysHeld.Contains(key) || keysDown.Contains(key);
+        public static bool GetKey(KeyCode key) => keysDown.Contains(key);
         public static bool GetMouseButtonDown(int button) => button == 0 && mouseDown;
-        public static bool GetMouseButton(int button) => button == 0 && (mouseHeld || mouseDown);
+        public static bool GetMouseButton(int button) => button == 0 && mouseDown;
     }
 
     public static class Screen
