@@ -25,11 +25,6 @@ public static class Utili
         return File.Exists(path) ? File.ReadAllText(path) : string.Empty;
     }
 
-    public static void SaveJsonFile(string folder, string name)
-    {
-        SaveJsonFile(folder, name, string.Empty);
-    }
-
     public static void SaveJsonFile(string folder, string name, string text)
     {
         string directory = Path.Combine(Application.persistentDataPath, folder);
