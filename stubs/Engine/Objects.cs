@@ -220,7 +220,7 @@ namespace UnityEngine
         internal object waitFor;
         internal double resumeAt;
         internal bool finished;
-        internal int startedFrame;
+        internal int startedFrame;   // the frame it last yielded in: it resumes on a later one
     }
 
     public class MonoBehaviour : Behaviour
