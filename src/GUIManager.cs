@@ -141,7 +141,7 @@ public class GUIManager : MonoBehaviour, IEventListener
             menuView.iconDel = OpenScreen;
         }
         //打开着或正在关闭（0.2秒后才回到缓存）时不再打开
-        else if (isMenuOpen || menuView.isUse)
+        else if (menuView.isUse)
         {
             return;
         }
