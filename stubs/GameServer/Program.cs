@@ -70,11 +70,11 @@ while (true)
         ["msg"] = msg,
     };
     byte[] body = Encoding.UTF8.GetBytes(envelope.ToJsonString());
+    Console.WriteLine($"{DateTime.Now:HH:mm:ss} {ctx.Request.HttpMethod} {mod}/{act} uid={uid} -> {code} {msg}");
     ctx.Response.ContentType = "application/json; charset=utf-8";
     ctx.Response.ContentLength64 = body.Length;
     ctx.Response.OutputStream.Write(body);
     ctx.Response.Close();
-    Console.WriteLine($"{DateTime.Now:HH:mm:ss} {ctx.Request.HttpMethod} {mod}/{act} uid={uid} -> {code} {msg}");
 }
 
 (int, string) Handle(string mod, string act, string uid, string dataText, JsonObject answer)

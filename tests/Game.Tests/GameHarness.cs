@@ -81,8 +81,8 @@ public sealed class GameHarness : IDisposable
 
             var ready = new ManualResetEventSlim();
             server = new Process { StartInfo = info };
-            server.OutputDataReceived += (_, e) => { lock (ServerLog) ServerLog.AppendLine(e.Data); if (e.Data?.Contains("stand-in on") == true) ready.Set(); };
-            server.ErrorDataReceived += (_, e) => { lock (ServerLog) ServerLog.AppendLine(e.Data); };
+            server.OutputDataReceived += (_, e) => { Log(e.Data); if (e.Data?.Contains("stand-in on") == true) ready.Set(); };
+            server.ErrorDataReceived += (_, e) => Log(e.Data);
             server.Exited += (_, _) => ready.Set();
             server.EnableRaisingEvents = true;
             server.Start();
@@ -95,6 +95,23 @@ public sealed class GameHarness : IDisposable
             }
             StopServer();
             if (attempt == 2) throw new InvalidOperationException("the GameServer stand-in did not start:\n" + ServerLog);
+        }
+    }
+
+    void Log(string line)
+    {
+        lock (ServerLog) { ServerLog.AppendLine(line); Monitor.PulseAll(ServerLog); }
+    }
+
+    // Whether the server logs a line holding `text` within a few seconds: its output is read on
+    // another thread, so a line written before its answer may still be on the way.
+    public bool ServerLogged(string text)
+    {
+        lock (ServerLog)
+        {
+            for (var end = DateTime.UtcNow.AddSeconds(5); !ServerLog.ToString().Contains(text); Monitor.Wait(ServerLog, 100))
+                if (DateTime.UtcNow > end) return false;
+            return true;
         }
     }
 

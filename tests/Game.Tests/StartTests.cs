@@ -24,7 +24,7 @@ public class StartTests
         EngineHost.Step();
         Assert.Contains(Text("ui_cover_cmcc(Clone)/tips"), Global.tips.Select(tip => Config.L_TIPS + tip));
         Assert.Equal(1f, EngineHost.FindPath("ui_cover_cmcc(Clone)/bar").GetComponent<UISlider>().Value);
-        Assert.Contains("system/getVersion", game.ServerLog.ToString());
+        Assert.True(game.ServerLogged("system/getVersion"));
 
         game.Run("wait 2");
         Assert.Null(GameObject.Find("ui_cover_cmcc(Clone)"));

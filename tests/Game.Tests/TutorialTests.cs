@@ -93,7 +93,7 @@ public class TutorialTests
             game.Run("wait 15");
             UnityFactory.LoadData();
             Assert.Equal(Yodo1Manager.ActivateLevel + 1, Global.UserData.level);
-            Assert.Contains("saveUserInfo", game.ServerLog.ToString());
+            Assert.True(game.ServerLogged("saveUserInfo"));
         }
         finally
         {
