@@ -34,6 +34,9 @@ public class GUIManager : MonoBehaviour, IEventListener
     //离线金币算完之后才开始在线送金币（否则Update先把lastAddCoinTime改成现在）
     private bool offlineCoinDone;
 
+    //满盘条显示的点数（界面建好之前为空）
+    private int? shownFullPoints;
+
     void Awake()
     {
         RegisterEvents();
@@ -42,6 +45,17 @@ public class GUIManager : MonoBehaviour, IEventListener
     void Update()
     {
         ProvideCoin();
+        //击杀、满盘金币、777和引导改了满盘点数，下一帧满盘条跟上
+        if (shownFullPoints != null && shownFullPoints != Global.UserData.fullPoints)
+        {
+            ShowFullPoints();
+        }
+    }
+
+    private void ShowFullPoints()
+    {
+        shownFullPoints = Global.UserData.fullPoints;
+        fullBarView.SetValue(Global.UserData.fullPoints);
     }
 
     public bool HandleEvent(IEvent evt)
@@ -53,7 +67,7 @@ public class GUIManager : MonoBehaviour, IEventListener
                 break;
             case "update_user_info":
                 topView.UpdateInfo();
-                fullBarView.SetValue(Global.UserData.fullPoints);
+                ShowFullPoints();
                 break;
             case "add_coin_anim":
                 topView.PlayCoinAddAnim((int)evt.GetEventInfo());
@@ -67,7 +81,7 @@ public class GUIManager : MonoBehaviour, IEventListener
             case "ui_show":
                 if ((string)evt.GetEventInfo() == "full_bar")
                 {
-                    fullBarView.SetValue(Global.UserData.fullPoints);
+                    ShowFullPoints();
                     fullBarView.Show();
                 }
                 break;
@@ -120,7 +134,7 @@ public class GUIManager : MonoBehaviour, IEventListener
         yield return null;
 
         //满盘条显示存档的满盘点数（FullBarView.Start之后）
-        fullBarView.SetValue(Global.UserData.fullPoints);
+        ShowFullPoints();
 
         Destroy(Global.ui_Cover);
         EventManager.Instance.SendEvent(new GameEvent("start_game"));

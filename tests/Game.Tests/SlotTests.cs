@@ -79,6 +79,7 @@ public class SlotTests
         using var game = Player(seed: 45, fullPoints: Config.MAX_FULL);
         game.Run("wait 5", "tap 512 300", Kill, "wait 5");
         Assert.Equal(0, Global.UserData.fullPoints);
+        Assert.NotNull(EngineHost.FindPath("ui_full_bar/full_state_empty"));
         Assert.Equal(4, Cards());   // the 777's cards
         Assert.False(IsOpen("ui_jackpot"));
         game.Run("wait 6");

@@ -113,11 +113,24 @@ public class StartTests
         var kill = Heard(() => EngineHost.Contact(GameObject.Find("bullet"), EngineHost.FindPath("container_monster/monster_1(Clone)")));
         Assert.Contains("11_hit", kill);
         Assert.Contains("29_monster1-2-3", kill);
-        Assert.Contains("24_full point", Heard(() => EngineHost.Tap(512, 300)));
         var win = Heard(() => game.Run("move container_coin/coin 0 -1 -6"), 8);
         Assert.Contains("3_coin_collect", win);
         Assert.Contains("13_levelup", win);
         Assert.Contains("14_coin_lost", Heard(() => game.Run("move container_coin/coin 2 -1 -3"), 8));
+    }
+
+    [Fact]
+    public void AKillThatFillsTheBarShowsItFullAndPlaysTheFullPointSound()
+    {
+        // A kill of monster 1 adds two points and changes no coins (no update_user_info).
+        using var game = Player(u => u.fullPoints = 98);
+        game.Run("wait 2", "tap 512 300", "wait 0.1");
+        var kill = Heard(() => EngineHost.Contact(GameObject.Find("bullet"), EngineHost.FindPath("container_monster/monster_1(Clone)")));
+        Assert.Equal(Config.MAX_FULL, Global.UserData.fullPoints);
+        Assert.Equal(1, kill.Count(sound => sound == "24_full point"));
+        Assert.Equal(0.9f, EngineHost.FindPath("ui_full_bar/slider").GetComponent<UISlider>().Value, 3);
+        Assert.NotNull(EngineHost.FindPath("ui_full_bar/full_state_full"));
+        Assert.Null(EngineHost.FindPath("ui_full_bar/full_state_empty"));
     }
 
     [Fact]
