@@ -55,9 +55,9 @@ public class DailyBonusView : MonoBehaviour {
 			oldSliderValue = (float)Global.UserData.continuousLoginDay/(float)10;
 		}
 		
-		// A bonus not taken yesterday breaks the streak: the count is reset to 0 before the new
-		// value and reward are computed.
-		if(Global.UserData.lastBonusDay != Utili.GetYesterday()){
+		// A last bonus older than yesterday breaks the streak: the count is reset to 0 before the
+		// new value and reward are computed.
+		if(Global.UserData.lastBonusDay < Utili.GetYesterday()){
 			// Chooses the state shown: state1 stays only when the streak is broken and the clamped
 			// next day is not 1.
 			int continuoutDay = Global.UserData.continuousLoginDay+1>10? 10:Global.UserData.continuousLoginDay+1;

@@ -82,8 +82,10 @@ public class BonusTests
     }
 
     [Fact]
-    public void AMissedDayStartsTheStreakAgainAndOfflineNothingIsClaimed()
+    public void AMissedDayStartsTheStreakAgainARestartOnTheClaimedDayKeepsItAndOfflineNothingIsClaimed()
     {
+        using (var game = Player(u => { u.lastBonusDay = Utili.GetToday(); u.continuousLoginDay = 5; }))
+            Assert.Equal(5, Global.UserData.continuousLoginDay);
         using (var game = Player(u => { u.lastBonusDay = 20200101; u.continuousLoginDay = 6; }, online: true))
         {
             game.Run("click ui_top/dailybonus/daily_bonus", "wait 1", "click ui_daily_bonus/content/btn", "wait 1");
