@@ -568,9 +568,7 @@ public static class SystemConfig
 
         string _check = Utili.ReadConfigFile("checklist", "Config");
         LitJson.JsonData _data = LitJson.JsonMapper.ToObject(_check);
-		// The bound is i - 1, so the final row of checklist is never added. A file with a single
-		// row yields an empty list.
-		for (int i = _data.Count, length = 0; length < i - 1; length++) {
+		for (int i = _data.Count, length = 0; length < i; length++) {
             CheckModel _model = new CheckModel();
             LitJson.JsonData _r = _data[length];
             _model.Id = Convert.ToInt32(_r["Id"].ToString());
@@ -587,7 +585,6 @@ public static class SystemConfig
     /// <param name="id">Identifier.</param>
     public static CheckModel GetCheckById(int id)
     {
-        // Because of the skipped final row, asking for that row's id throws here.
         return CheckList.Where(check => check.Id == id).First();
     }
     /// <summary>

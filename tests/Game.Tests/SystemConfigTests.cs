@@ -28,7 +28,7 @@ public class SystemConfigTests
         Assert.Contains(SystemConfig.GetMonstersByUnlockLevel(1), m => m.Id == 1);
         Assert.Equal(2001, SystemConfig.GetSlotById(1).ItemId);         // slot: 1 is 777
         Assert.Equal(7, SystemConfig.SlotList.Max(s => s.Id));
-        Assert.Equal(67, SystemConfig.CheckList.Count);                 // checklist: last row skipped
+        Assert.Equal(67, SystemConfig.CheckList.Count);                 // checklist: every row
         Assert.Equal("完成小游戏500次", SystemConfig.GetCheckById(67).Description);
         Assert.Equal(Enumerable.Range(0, 8), SystemConfig.JackpotList.Select(j => j.Id)); // jackpot
         Assert.Equal(0.03, SystemConfig.JackpotList[7].Rate);
