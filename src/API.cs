@@ -63,7 +63,13 @@ public class API : MonoBehaviour
                 }
             }
 
-            if (!m_Expires)
+            // A reply without a JSON object (a network error leaves the text empty) fails as a
+            // timeout does.
+            if (!m_Expires && www.text.IndexOf("{") < 0)
+            {
+                info.code = -1;
+            }
+            else if (!m_Expires)
             {
                 var startIndex = www.text.IndexOf("{");
                 var data = JsonMapper.ToObject(www.text.Substring(startIndex));

@@ -51,6 +51,17 @@ public class StartTests
     }
 
     [Fact]
+    public void OnlineStartWithNoServerAnsweringGoesOnAfterTheFailedVersionCheck()
+    {
+        using var game = new GameHarness();
+        game.SavePlayer(u => u.coin = 40);
+        Start.Boot(game.ApiUrl, game.DataDir, 1, false);
+        game.Run("wait 1");
+        Assert.Null(GameObject.Find("ui_cover_cmcc(Clone)"));
+        Assert.Equal(GameState.State.GameStart, Global.GameState);
+    }
+
+    [Fact]
     public void NewPlayerSeesTheBoardAndTutorialMonsterAndItsFirstKillMovesTheTutorialOn()
     {
         using var game = new GameHarness();
