@@ -194,7 +194,7 @@ public class MonsterView : MonoBehaviour, IView
                                 tutorialStop = true;
                                 if (lightEffect != null && !lightEffect.active)
                                 {
-                                    lightEffect.SetActiveRecursively(false);
+                                    lightEffect.SetActiveRecursively(true);
                                     animation.Stop();
                                 }
                             }

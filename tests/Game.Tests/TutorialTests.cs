@@ -12,8 +12,10 @@ public class TutorialTests
         using var game = new GameHarness();
         game.Boot();
         // GameManager's six steps: three kills and two slot demos, the last a 777 with a full bar.
-        game.Run("wait 6", "tap 512 300", "wait 0.2", "contact bullet monster_4(Clone)", "wait 7",
-            "tap 512 300", "wait 0.2", "contact bullet monster_1(Clone)", "wait 13",
+        game.Run("wait 6", "tap 512 300", "wait 0.2", "contact bullet monster_4(Clone)", "wait 7");
+        // Monster 1 has stopped at the belt centre with its highlight on.
+        Assert.True(GameObject.Find("monster_1(Clone)").transform.FindChild("tutorial_monster_light_b").gameObject.active);
+        game.Run("tap 512 300", "wait 0.2", "contact bullet monster_1(Clone)", "wait 13",
             "tap 512 300", "wait 0.2", "contact bullet monster_1(Clone)", "wait 14");
         Assert.Equal(6, Global.TutorialStep);
 
