@@ -1359,8 +1359,8 @@ public class GameManager : MonoBehaviour, IEventListener
     #region skill
     private void UseSkill(int id)
     {
-        // A skill can be triggered only when none is running; useSkill is set even if the skill
-        // could not start, and only the pusher's skill-over callback clears it.
+        // A skill can be triggered only when none is running; useSkill is set only when the skill
+        // starts, and only the pusher's skill-over callback clears it.
         if (!useSkill)
         {
             switch (id)
@@ -1369,16 +1369,17 @@ public class GameManager : MonoBehaviour, IEventListener
                     if (Global.UserData.skillSpiderTimes > 0 && pusher.Spider())
                     {
                         Global.UserData.skillSpiderTimes--;
+                        useSkill = true;
                     }
                     break;
                 case 2:
                     if (Global.UserData.skillShockTimes > 0 && pusher.Shock())
                     {
                         Global.UserData.skillShockTimes--;
+                        useSkill = true;
                     }
                     break;
             }
-            useSkill = true;
         }
     }
 
