@@ -1179,7 +1179,7 @@ public class GameManager : MonoBehaviour, IEventListener
         {
             Global.UserData.unlockMonsters = id.ToString();
         }
-        else if (!Global.UserData.unlockMonsters.Contains(id.ToString()))
+        else if (!this.IsMonsterUnlock(id))
         {
             Global.UserData.unlockMonsters += "," + id.ToString();
         }
