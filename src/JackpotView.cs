@@ -103,8 +103,8 @@ public class JackpotView : MyBehaviour {
 
     IEnumerator StopSpin () {
         // Rounds the final angle to the nearest 45-degree slot: 95 degrees gives (95 + 22.5) / 45
-        // = 2.
-        reward = System.Convert.ToInt32(main.localRotation.eulerAngles.z + 22.5f) / 45;
+        // = 2, and an angle just under 360 gives slot 0.
+        reward = System.Convert.ToInt32(main.localRotation.eulerAngles.z + 22.5f) / 45 % 8;
         yield return new WaitForSeconds(1f);
         closeDel(reward);
     }
