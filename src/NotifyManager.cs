@@ -56,7 +56,7 @@ public class NotifyManager : MonoBehaviour, IEventListener
     /**********************************************
     * 类型: 内置函数
     * Function: Awake
-    * Description: 注册侦听事件
+    * Description: 初始化通知队列并注册侦听事件
     * Input: 无
     * OutPut: 无
     * 
@@ -64,14 +64,17 @@ public class NotifyManager : MonoBehaviour, IEventListener
     **********************************************/
     void Awake()
     {
-        // Listeners are registered in Awake, before the queues are created in Start.
+        // The queues are created before the listeners are registered, so an event sent before
+        // Start is queued too.
+        this.notifyQueue = new Queue();
+        this.notifyMonsterQueue = new Queue();
         RegisterEvents();
     }
 
     /**********************************************
     * 类型: 内置函数
     * Function: Start
-    * Description: 初始化通知队列并定时显示通知
+    * Description: 定时显示通知
     * 时机: 第一次调度Update()之前
     * Input: 无
     * OutPut: 无
@@ -80,9 +83,6 @@ public class NotifyManager : MonoBehaviour, IEventListener
     **********************************************/
     void Start()
     {
-        this.notifyQueue = new Queue();
-        this.notifyMonsterQueue = new Queue();
-
         // Show runs 1 second after Start and then every second, so at most one new notice starts
         // per second. The string must match the method name.
         InvokeRepeating("Show", 1, 1);
