@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Plays its AudioSource after delayTime and destroys its own GameObject once a non-looping clip
-/// has finished.
+/// Plays its AudioSource after delayTime when playOnStart is set (else on Play) and destroys its
+/// own GameObject once a non-looping clip has finished.
 /// </summary>
 public class SoundView : MonoBehaviour, IView
 {
@@ -62,7 +62,7 @@ public class SoundView : MonoBehaviour, IView
     void Update()
     {
         addTIme += Time.deltaTime;
-        if (addTIme > delayTime && !played)
+        if (playOnStart && addTIme > delayTime && !played)
         {
             Play();
         }
