@@ -11,30 +11,30 @@ namespace WelneTo
 		/// <summary>
 		/// Every native entry point here resolves from the welneto_4_game library.
 		/// </summary>
-		[DllImport ("welneto_4_game")]
+		[DllImport (WelneToCommons.LIB_NAME)]
 		private static extern void Valdedor4GameBasic_Init ();
 
 		//获取渠道号
-		[DllImport ("welneto_4_game")]
+		[DllImport (WelneToCommons.LIB_NAME)]
 		private static extern String Valdedor4GameBasic_GetChannelName ();
 
 		//获取发行渠道名字
-		[DllImport ("welneto_4_game",EntryPoint = "Valdedor4GameBasic_GetPublishChannelName")]
+		[DllImport (WelneToCommons.LIB_NAME,EntryPoint = "Valdedor4GameBasic_GetPublishChannelName")]
 		private static extern String Valdedor4GameBasic_GetPublishChannelName ();
 
 		//退出游戏
-		[DllImport ("welneto_4_game")]
+		[DllImport (WelneToCommons.LIB_NAME)]
 		private static extern void Valdedor4GameBasic_ExitGame ();
 
 		//设置退出游戏回调,其中回调回来的参数是 ExitGameCallbackParams 
-		[DllImport ("welneto_4_game")]
+		[DllImport (WelneToCommons.LIB_NAME)]
 		private static extern void Valdedor4GameBasic_SetExitGameCallback (string objName, string methodName);
 
 		//判断背景音乐是否可用
-		[DllImport ("welneto_4_game")]
+		[DllImport (WelneToCommons.LIB_NAME)]
 		private static extern bool Valdedor4GameBasic_IsMusicAvailable();
 
-		[DllImport ("welneto_4_game")]
+		[DllImport (WelneToCommons.LIB_NAME)]
 		private static extern void Valdedor4GameBasic_Destroy();
 		/**
 		 * 退出回调的参数

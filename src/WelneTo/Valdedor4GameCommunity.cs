@@ -7,33 +7,33 @@ namespace WelneTo
 	public class Valdedor4GameCommunity
 	{
 		//展示社区页面
-		[DllImport ("welneto_4_game")]
+		[DllImport (WelneToCommons.LIB_NAME)]
 		private static extern void Valdedor4GameCommunity_ShowCommunity();
 
 
 		//展示排行榜页面
-		[DllImport ("welneto_4_game")]
+		[DllImport (WelneToCommons.LIB_NAME)]
 		private static extern void Valdedor4GameCommunity_ShowRankPage(string rankId);
 
 		//展示精品游戏页面
-		[DllImport ("welneto_4_game")]
+		[DllImport (WelneToCommons.LIB_NAME)]
 		private static extern void Valdedor4GameCommunity_ShowMoreGamesPage();
 
 		//提交排行榜
-		[DllImport ("welneto_4_game")]
+		[DllImport (WelneToCommons.LIB_NAME)]
 		private static extern void Valdedor4GameCommunity_SubmitScore(string rankId, int score);
 
 		//成就
 		//提交成就
-		[DllImport ("welneto_4_game")]
+		[DllImport (WelneToCommons.LIB_NAME)]
 		private static extern void Valdedor4GameCommunity_SubmitAchievement(string achievement);
 
 		//显示成就页面
-		[DllImport ("welneto_4_game")]
+		[DllImport (WelneToCommons.LIB_NAME)]
 		private static extern void Valdedor4GameCommunity_ShowAchievementPage();
 
 		//显示推荐游戏页面
-		[DllImport ("welneto_4_game")]
+		[DllImport (WelneToCommons.LIB_NAME)]
 		private static extern void Valdedor4GameCommunity_ShowRecommendGamePage();
 
 		//显示游戏排行榜

@@ -7,10 +7,10 @@ namespace WelneTo
 		
 		private const string LIB_NAME = "welneto";
 	
-		[DllImport ("welneto_4_game")]
+		[DllImport (WelneToCommons.LIB_NAME)]
 		private static extern void WelneTo_Init (string appKey, string appSecret);
 
-		[DllImport ("welneto_4_game")]
+		[DllImport (WelneToCommons.LIB_NAME)]
 		private static extern void WelneTo_Refresh ();
 
 		/// <summary>
