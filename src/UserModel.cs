@@ -201,9 +201,15 @@ public class UserModel
 
         if (!Yodo1Manager.isCtays)
         {
-            // Takes the first address resolved for the local host name. This needs at least one
-            // address, or GetValue throws.
-            this.userIP = Dns.GetHostAddresses(Dns.GetHostName()).GetValue(0).ToString();
+            // Takes the first address resolved for the local host name; with none, userIP stays
+            // unset.
+            try
+            {
+                this.userIP = Dns.GetHostAddresses(Dns.GetHostName()).GetValue(0).ToString();
+            }
+            catch (Exception e) when (e is SocketException || e is IndexOutOfRangeException)
+            {
+            }
         }
 
         this.newerHelp = 0;
