@@ -244,7 +244,7 @@ public class Arena : MonoBehaviour, IModular
 
         view.monsterModel = monsterModelList[index];
 
-        view.monsterIndex = currentMonsterIndex;
+        view.monsterIndex = index;
 
         obj.transform.position = new Vector3(position.x, obj.transform.position.y+0, obj.transform.position.z);
 
@@ -288,7 +288,7 @@ public class Arena : MonoBehaviour, IModular
         // Makes DestroyMonster destroy this object instead of pooling it.
         view.isTutorialMonster = true;
         view.monsterModel = monsterModelList[index];
-        view.monsterIndex = currentMonsterIndex;
+        view.monsterIndex = index;
         obj.transform.position = new Vector3(-3.5f, obj.transform.position.y + 0, obj.transform.position.z);
 
         view.Init();
