@@ -81,6 +81,7 @@ public class ResourceLoader : MonoBehaviour {
 		// Coins are not reparented here; the caller moves them wherever needed.
 		switch (obj.name) {
 			case "coin":
+			case "coin_sliver":
 				break;
 			default:
 				// Reparenting keeps world position by default, so the local position is restored
