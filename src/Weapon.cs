@@ -44,8 +44,8 @@ public class Weapon : MonoBehaviour, IModular
     {
         weaponView.Play();
 
-        // Removing inside a forward loop shifts later items down, so the entry after a null one is
-        // skipped this pass.
+        // Removing inside a forward loop shifts later items down, so the index steps back to
+        // visit the entry that moved into place.
         for (int i = 0; i < bulletList.Count; i++)
         {
             GameObject go = bulletList[i];
@@ -56,6 +56,7 @@ public class Weapon : MonoBehaviour, IModular
             else
             {
                 bulletList.Remove(go);
+                i--;
             }
         }
     }
@@ -74,6 +75,7 @@ public class Weapon : MonoBehaviour, IModular
             else
             {
                 bulletList.Remove(go);
+                i--;
             }
         }
     }
