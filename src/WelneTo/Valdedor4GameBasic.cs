@@ -9,7 +9,7 @@ namespace WelneTo
 	public class Valdedor4GameBasic
 	{
 		/// <summary>
-		/// Every native entry point here resolves from the welneto_4_game library.
+		/// Every native entry point here resolves from the library named by WelneToCommons.LIB_NAME.
 		/// </summary>
 		[DllImport (WelneToCommons.LIB_NAME)]
 		private static extern void Valdedor4GameBasic_Init ();
