@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Skills (job 6), the daily bonus (job 7) and free coins (job 8), for a player past the tutorial.
+// Skills, the daily bonus and free coins, for a player past the tutorial.
 public class BonusTests
 {
     static GameHarness Player(Action<UserModel> change, bool online = false)

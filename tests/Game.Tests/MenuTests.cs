@@ -3,8 +3,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 9 (the menu and its screens), 10 (return to the main menu) and 13 (debug user), driven as a
-// player past the tutorial.
+// The menu and its screens, the return to the main menu and the debug user, driven as a player
+// past the tutorial.
 public class MenuTests
 {
     static readonly string[] Screens = { "ui_shop", "ui_collection", "ui_codex", "ui_checklist", "ui_setting", "ui_help" };

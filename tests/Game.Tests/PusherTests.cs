@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 4 (the pusher: wins, losses, level up), job 11 (save and restore) and job 14 (notices).
+// The pusher (wins, losses, level up), save and restore, and notices.
 public class PusherTests
 {
     static GameHarness Player(Action<UserModel> change)

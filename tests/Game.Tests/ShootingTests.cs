@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 3: a tap fires for a coin from a magazine of four; hits and kills pay; misses are counted; a
+// A tap fires for a coin from a magazine of four; hits and kills pay; misses are counted; a
 // beginner out of coins gets 50 once.
 public class ShootingTests
 {

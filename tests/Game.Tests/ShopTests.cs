@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 9's shop (SMS pay), collection exchange and settings, driven as a player past the tutorial.
+// The shop (SMS pay), collection exchange and settings, driven as a player past the tutorial.
 public class ShopTests
 {
 

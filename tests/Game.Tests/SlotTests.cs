@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The slot, the jackpot wheel and the mini game (job 5), for a player past the tutorial. The seeds
+// The slot, the jackpot wheel and the mini game, for a player past the tutorial. The seeds
 // are ones whose first spin gives the result named (Slot draws its results with Random).
 public class SlotTests
 {

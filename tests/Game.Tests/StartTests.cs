@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 1 (the start), a new player's first kill, and job 15 (sounds by event).
+// The start, a new player's first kill, and sounds by event.
 public class StartTests
 {
     static GameHarness Player(Action<UserModel> change = null, bool online = false)
