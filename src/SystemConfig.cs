@@ -233,11 +233,10 @@ public static class SystemConfig
 
         string _item = Utili.ReadConfigFile("item", "Config");
         LitJson.JsonData _data = LitJson.JsonMapper.ToObject(_item);
-		// i holds the row count and length is the running index. Rows are added in file order,
-		// which decides which row First() returns when ids repeat.
-		for (int i = _data.Count, length = 0; length < i; length++) {
+		// Rows are added in file order, which decides which row First() returns when ids repeat.
+		for (int count = _data.Count, i = 0; i < count; i++) {
             ItemModel _model = new ItemModel();
-            LitJson.JsonData _r = _data[length];
+            LitJson.JsonData _r = _data[i];
             _model.Id = Convert.ToInt32(_r["Id"].ToString());
             _model.ItemId = Convert.ToInt32(_r["ItemId"].ToString());
             _model.Name = _r["Name"].ToString();
@@ -309,11 +308,11 @@ public static class SystemConfig
     {
         BulletList = new List<BulletModel>();
 
-        string _item = Utili.ReadConfigFile("bullet", "Config");
-        LitJson.JsonData _data = LitJson.JsonMapper.ToObject(_item);
-		for (int i = _data.Count, length = 0; length < i; length++) {
+        string _bullet = Utili.ReadConfigFile("bullet", "Config");
+        LitJson.JsonData _data = LitJson.JsonMapper.ToObject(_bullet);
+		for (int count = _data.Count, i = 0; i < count; i++) {
             BulletModel _model = new BulletModel();
-            LitJson.JsonData _r = _data[length];
+            LitJson.JsonData _r = _data[i];
             _model.Id = Convert.ToInt32(_r["Id"].ToString());
             _model.ItemId = Convert.ToInt32(_r["ItemId"].ToString());
             _model.Damage = Convert.ToInt32(_r["Damage"].ToString());
@@ -353,9 +352,9 @@ public static class SystemConfig
 
         string _col = Utili.ReadConfigFile("collection", "Config");
         LitJson.JsonData _data = LitJson.JsonMapper.ToObject(_col);
-		for (int i = _data.Count, length = 0; length < i; length++) {
+		for (int count = _data.Count, i = 0; i < count; i++) {
             CollectionModel _model = new CollectionModel();
-            LitJson.JsonData _r = _data[length];
+            LitJson.JsonData _r = _data[i];
             _model.Id = Convert.ToInt32(_r["Id"].ToString());
             _model.Item1 = Convert.ToInt32(_r["Item1"].ToString());
             _model.Item2 = Convert.ToInt32(_r["Item2"].ToString());
@@ -384,11 +383,11 @@ public static class SystemConfig
     {
         CollectionLevelList = new List<CollectionLevelModel>();
 
-        string _wheel = Utili.ReadConfigFile("collection_level", "Config");
-        LitJson.JsonData _data = LitJson.JsonMapper.ToObject(_wheel);
-		for (int i = _data.Count, length = 0; length < i; length++) {
+        string _collectionLevel = Utili.ReadConfigFile("collection_level", "Config");
+        LitJson.JsonData _data = LitJson.JsonMapper.ToObject(_collectionLevel);
+		for (int count = _data.Count, i = 0; i < count; i++) {
             CollectionLevelModel _model = new CollectionLevelModel();
-            LitJson.JsonData _r = _data[length];
+            LitJson.JsonData _r = _data[i];
             _model.Id = Convert.ToInt32(_r["Id"].ToString());
             _model.CollectinId = Convert.ToInt32(_r["CollectionId"].ToString());
             _model.Set = Convert.ToInt32(_r["Set"].ToString());
@@ -445,9 +444,9 @@ public static class SystemConfig
 
         string _level = Utili.ReadConfigFile("leveling", "Config");
         LitJson.JsonData _data = LitJson.JsonMapper.ToObject(_level);
-		for (int i = _data.Count, length = 0; length < i; length++) {
+		for (int count = _data.Count, i = 0; i < count; i++) {
             LevelModel _model = new LevelModel();
-            LitJson.JsonData _r = _data[length];
+            LitJson.JsonData _r = _data[i];
             _model.Id = Convert.ToInt32(_r["Id"].ToString());
             _model.Count = Convert.ToInt32(_r["Count"].ToString());
 
@@ -476,9 +475,9 @@ public static class SystemConfig
 
         string _monster = Utili.ReadConfigFile("monster", "Config");
         LitJson.JsonData _data = LitJson.JsonMapper.ToObject(_monster);
-		for (int i = _data.Count, length = 0; length < i; length++) {
+		for (int count = _data.Count, i = 0; i < count; i++) {
             MonsterModel _model = new MonsterModel();
-            LitJson.JsonData _r = _data[length];
+            LitJson.JsonData _r = _data[i];
             _model.Id = Convert.ToInt32(_r["Id"].ToString());
             _model.Name = _r["Name"].ToString();
             _model.Description = _r["Description"].ToString();
@@ -536,9 +535,9 @@ public static class SystemConfig
 
         string _slot = Utili.ReadConfigFile("slot", "Config");
         LitJson.JsonData _data = LitJson.JsonMapper.ToObject(_slot);
-		for (int i = _data.Count, length = 0; length < i; length++) {
+		for (int count = _data.Count, i = 0; i < count; i++) {
             SlotModel _model = new SlotModel();
-            LitJson.JsonData _r = _data[length];
+            LitJson.JsonData _r = _data[i];
             _model.Id = Convert.ToInt32(_r["Id"].ToString());
             _model.ItemId = Convert.ToInt32(_r["ItemId"].ToString());
             _model.Percentage = Convert.ToDouble(_r["Percentage"].ToString());
@@ -568,9 +567,9 @@ public static class SystemConfig
 
         string _check = Utili.ReadConfigFile("checklist", "Config");
         LitJson.JsonData _data = LitJson.JsonMapper.ToObject(_check);
-		for (int i = _data.Count, length = 0; length < i; length++) {
+		for (int count = _data.Count, i = 0; i < count; i++) {
             CheckModel _model = new CheckModel();
-            LitJson.JsonData _r = _data[length];
+            LitJson.JsonData _r = _data[i];
             _model.Id = Convert.ToInt32(_r["Id"].ToString());
             _model.Description = _r["Description"].ToString();
 
@@ -594,12 +593,12 @@ public static class SystemConfig
     {
         JackpotList = new List<JackpotModel>();
 
-        string _check = Utili.ReadConfigFile("jackpot", "Config");
-        LitJson.JsonData _data = LitJson.JsonMapper.ToObject(_check);
-        for (int i = _data.Count, length = 0; length < i; length++)
+        string _jackpot = Utili.ReadConfigFile("jackpot", "Config");
+        LitJson.JsonData _data = LitJson.JsonMapper.ToObject(_jackpot);
+        for (int count = _data.Count, i = 0; i < count; i++)
         {
             JackpotModel _model = new JackpotModel();
-            LitJson.JsonData _r = _data[length];
+            LitJson.JsonData _r = _data[i];
             // Columns are read by position (0 Id, 1 Name, 2 Rate), so reordering the columns in
             // the file changes which value lands where.
             _model.Id = Convert.ToInt32(_r[0].ToString());
@@ -615,11 +614,11 @@ public static class SystemConfig
     {
         specialCoinList = new List<SpecialCoinModel>();
 
-        string _check = Utili.ReadConfigFile("special_coin", "Config");
-        LitJson.JsonData _data = LitJson.JsonMapper.ToObject(_check);
-		for (int i = _data.Count, length = 0; length < i; length++) {
+        string _specialCoin = Utili.ReadConfigFile("special_coin", "Config");
+        LitJson.JsonData _data = LitJson.JsonMapper.ToObject(_specialCoin);
+		for (int count = _data.Count, i = 0; i < count; i++) {
             SpecialCoinModel _model = new SpecialCoinModel();
-            LitJson.JsonData _r = _data[length];
+            LitJson.JsonData _r = _data[i];
             _model.Id = Convert.ToInt32(_r["Id"].ToString());
             _model.ItemId = Convert.ToInt32(_r["ItemId"].ToString());
             // The three rates are kept apart so that GetSpecialCoinListByType can pick coins by
@@ -668,9 +667,9 @@ public static class SystemConfig
 
         string _help = Utili.ReadConfigFile("help", "Config");
         LitJson.JsonData _data = LitJson.JsonMapper.ToObject(_help);
-		for (int i = _data.Count, length = 0; length < i; length++) {
+		for (int count = _data.Count, i = 0; i < count; i++) {
             HelpModel _model = new HelpModel();
-            LitJson.JsonData _r = _data[length];
+            LitJson.JsonData _r = _data[i];
             // int.Parse throws on an empty Id cell, unlike the RewardCoins handling in the
             // collection levels.
             _model.Id = int.Parse(_r["Id"].ToString());
@@ -686,9 +685,9 @@ public static class SystemConfig
 
         string _bonus = Utili.ReadConfigFile("daily_bonus", "Config");
         LitJson.JsonData _data = LitJson.JsonMapper.ToObject(_bonus);
-		for (int i = _data.Count, length = 0; length < i; length++) {
+		for (int count = _data.Count, i = 0; i < count; i++) {
             BonusModel _model = new BonusModel();
-            LitJson.JsonData _r = _data[length];
+            LitJson.JsonData _r = _data[i];
             _model.Id = int.Parse(_r["Id"].ToString());
             _model.ItemId = int.Parse(_r["ItemId"].ToString());
             // The JSON column is "Day", but the model field is lower-case day.
