@@ -176,7 +176,7 @@ public class Arena : MonoBehaviour, IModular
             view = obj.AddComponent<MonsterView>();
 
             view.bulletDel += new MonsterView.BulletTriggerEnterDelegate(OnBulletTriggerEnter);
-            view.outScreentDel += new MonsterView.OutScreenDelegate(DestroyMonster);
+            view.outScreenDel += new MonsterView.OutScreenDelegate(DestroyMonster);
             view.monsterToSlotDel += new MonsterView.MonsterToSlot(MonsterDead);
             view.slotDel += new MonsterView.SlotTriggerEnterDelegate(OnSlotTriggerEnter);
             view.tutorialmsDel += new MonsterView.TutorialMonsterStopDelegate(BeltViewPause);
@@ -236,7 +236,7 @@ public class Arena : MonoBehaviour, IModular
             view = obj.AddComponent<MonsterView>();
 
             view.bulletDel += new MonsterView.BulletTriggerEnterDelegate(OnBulletTriggerEnter);
-            view.outScreentDel += new MonsterView.OutScreenDelegate(DestroyMonster);
+            view.outScreenDel += new MonsterView.OutScreenDelegate(DestroyMonster);
             view.monsterToSlotDel += new MonsterView.MonsterToSlot(MonsterDead);
             view.slotDel += new MonsterView.SlotTriggerEnterDelegate(OnSlotTriggerEnter);
             view.tutorialmsDel += new MonsterView.TutorialMonsterStopDelegate(BeltViewPause);
@@ -280,7 +280,7 @@ public class Arena : MonoBehaviour, IModular
         view = obj.AddComponent<MonsterView>();
 
         view.bulletDel += new MonsterView.BulletTriggerEnterDelegate(OnBulletTriggerEnter);
-        view.outScreentDel += new MonsterView.OutScreenDelegate(DestroyMonster);
+        view.outScreenDel += new MonsterView.OutScreenDelegate(DestroyMonster);
         view.monsterToSlotDel += new MonsterView.MonsterToSlot(MonsterDead);
         view.slotDel += new MonsterView.SlotTriggerEnterDelegate(OnSlotTriggerEnter);
         view.tutorialmsDel += new MonsterView.TutorialMonsterStopDelegate(BeltViewPause);

@@ -10,7 +10,7 @@ public class AudioManager : MonoBehaviour, IEventListener
     public bool mainMusic;
     bool effectMusic;
     AudioClip[] mainMusicList;
-    GameObject audicContent;
+    GameObject audioContainer;
     bool isRepeat;
 
 
@@ -232,7 +232,7 @@ public class AudioManager : MonoBehaviour, IEventListener
 
         // The scene relies on this object to provide the AudioListener.
         this.gameObject.AddComponent<AudioListener>();
-        audicContent = new GameObject("container_audio");
+        audioContainer = new GameObject("container_audio");
 
         //移动端
         if (Yodo1Manager.isCmcc_Valdedor)
@@ -292,15 +292,15 @@ public class AudioManager : MonoBehaviour, IEventListener
             GameObject go = null;
             // While isRepeat is false, there is one child per clip name. An existing child is
             // replayed, so the new delay and loop arguments are not applied to it.
-            if(!isRepeat && audicContent.transform.FindChild(clipName))
+            if(!isRepeat && audioContainer.transform.FindChild(clipName))
             {
-                go = audicContent.transform.FindChild(clipName).gameObject;
+                go = audioContainer.transform.FindChild(clipName).gameObject;
             }
 
             if (go == null)
             {
                 go = new GameObject();
-                go.transform.parent = audicContent.transform;
+                go.transform.parent = audioContainer.transform;
                 go.name = clipName;
                 AudioSource source = go.AddComponent<AudioSource>();
                 SoundView audioView = go.AddComponent<SoundView>();
@@ -330,12 +330,12 @@ public class AudioManager : MonoBehaviour, IEventListener
         AudioSource source;
 
         // A single object named "main" holds the music source and is reused on later calls.
-        Transform go = audicContent.transform.FindChild("main");
+        Transform go = audioContainer.transform.FindChild("main");
         if (go == null)
         {
             GameObject goM = new GameObject();
             goM.name = "main";
-            goM.transform.parent = audicContent.transform;
+            goM.transform.parent = audioContainer.transform;
             source = goM.AddComponent<AudioSource>();
             source.loop = true;
             source.rolloffMode = AudioRolloffMode.Linear;
@@ -355,7 +355,7 @@ public class AudioManager : MonoBehaviour, IEventListener
     //关闭MainMusic
     private void CloseMainMusic()
     {
-        Transform go = audicContent.transform.FindChild("main");
+        Transform go = audioContainer.transform.FindChild("main");
         if (go != null)
         {
             // The music object is destroyed rather than stopped, so the next OpenMainMusic builds

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// A falling pickup that reports itself once after dropping below Config.COIN_DROP_HEIGH.
+/// A falling pickup that reports itself once after dropping below Config.COIN_DROP_HEIGHT.
 /// </summary>
 public class CoinView : MyBehaviour, IView
 {
@@ -40,7 +40,7 @@ public class CoinView : MyBehaviour, IView
     {
         if (!isFall)
         {
-            if (myTransform.position.y < Config.COIN_DROP_HEIGH)
+            if (myTransform.position.y < Config.COIN_DROP_HEIGHT)
             {
                 coinFallDel(this);
                 // isFall limits the report to one per coin even though Check keeps running every

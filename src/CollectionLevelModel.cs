@@ -5,7 +5,7 @@ public class CollectionLevelModel
 {
     public int Id;
 
-    public int CollectinId;
+    public int CollectionId;
 
     public int Set;
 

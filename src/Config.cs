@@ -51,7 +51,7 @@ public static class Config
     //Tutorial UI Name
     public const string UI_SPIDER = "tutorial_spider";
     public const string UI_WALL = "tutorial_Wall";
-    public const string UI_TUEORIALTIP = "tutorial_tip_nwe";
+    public const string UI_TUTORIAL_TIP = "tutorial_tip_nwe";
 
     //Path
     public const string MAIN_CAMERA_PATH = "Prefab/General/Camera/MainCamera";
@@ -134,7 +134,7 @@ public static class Config
     //Slot Config///
 
     //Wall Pos
-    public static float COIN_DROP_HEIGH = ( -8f / 20 );
+    public static float COIN_DROP_HEIGHT = ( -8f / 20 );
 
     //Pusher Config//
 

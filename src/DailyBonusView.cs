@@ -6,7 +6,7 @@ public class DailyBonusView : MonoBehaviour {
 	public delegate void OnDailyBonusDelegate();
 	public OnDailyBonusDelegate dailyBonusDel;
 	
-	public UIPopView popVIew;
+	public UIPopView popView;
 	public GameObject myGameObject;
 	public Transform myTransform;
 	
@@ -30,7 +30,7 @@ public class DailyBonusView : MonoBehaviour {
 		myGameObject = gameObject;
 		myTransform = transform;
 		
-		popVIew = myGameObject.AddComponent<UIPopView>();
+		popView = myGameObject.AddComponent<UIPopView>();
 		
 		content = myTransform.FindChild("content");
 		
@@ -136,15 +136,15 @@ public class DailyBonusView : MonoBehaviour {
 	
 	public void Open(){
 		slider.Value = oldSliderValue;
-		popVIew.Open();
+		popView.Open();
 		StartCoroutine(OnOpen());
 	}
-	public void OnClose(IUIObject ojb){
+	public void OnClose(IUIObject obj){
 		OnClickClose();
 	}
 	public void OnClickClose(){
 		
-		popVIew.Close();
+		popView.Close();
 		EventManager.Instance.SendEvent(new GameEvent("game_continue",null));
 	}
 }

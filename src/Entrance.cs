@@ -91,7 +91,7 @@ public class Entrance : MonoBehaviour
 
 
         Global.debuger = (Application.platform == RuntimePlatform.WindowsEditor) ? true : false;
-        Global.isNotRetrun = false;
+        Global.isNotReturn = false;
         Global.isMonsterIntroduce = false;
     }
 

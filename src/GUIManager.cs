@@ -485,11 +485,11 @@ public class GUIManager : MonoBehaviour, IEventListener
                 break;
             case 9:
                 UIWall wall = Global.loader.Get(Config.UI_WALL, true).AddComponent<UIWall>();
-                wall.GotoWallrNext = NextTutorialStep;
+                wall.GotoWallNext = NextTutorialStep;
                 break;
             case 10:
                 EventManager.Instance.SendEvent(new GameEvent("add_wall_time", Config.WALL_TIME));
-                UITutorialtip tip = Global.loader.Get(Config.UI_TUEORIALTIP, true).AddComponent<UITutorialtip>();
+                UITutorialtip tip = Global.loader.Get(Config.UI_TUTORIAL_TIP, true).AddComponent<UITutorialtip>();
                 tip.getreward = NextTutorialStep;
                 break;
             default:
@@ -508,7 +508,7 @@ public class GUIManager : MonoBehaviour, IEventListener
     private void OfflineCoin()
     {
         offlineCoinDone = true;
-        int now = SystemConfig.GetSystemTIme();
+        int now = SystemConfig.GetSystemTime();
         UserModel user = Global.UserData;
         if (user.lastAddCoinTime > 0 && user.coin < Config.COIN_MAX_PROVIDE)
         {
@@ -529,7 +529,7 @@ public class GUIManager : MonoBehaviour, IEventListener
         {
             return;
         }
-        int now = SystemConfig.GetSystemTIme();
+        int now = SystemConfig.GetSystemTime();
         UserModel user = Global.UserData;
         if (user.coin >= Config.COIN_MAX_PROVIDE)
         {

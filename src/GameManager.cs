@@ -11,7 +11,7 @@ public class GameManager : MonoBehaviour, IEventListener
     private Arena arena;
     private Weapon weapon;
 
-    private float laseShotTime;
+    private float lastShotTime;
     private int currentBullet;
     public ReloadView reloadView;
     private bool useSkill = false;
@@ -48,7 +48,7 @@ public class GameManager : MonoBehaviour, IEventListener
                     pusher.FullPush();
                 break;
             case "add_wall_time":
-                    pusher.AddWallTIme(float.Parse(evt.GetEventInfo().ToString()));
+                    pusher.AddWallTime(float.Parse(evt.GetEventInfo().ToString()));
                 break;
             case "add_777_time":
                     slot.Add777Time(float.Parse(evt.GetEventInfo().ToString()));
@@ -61,7 +61,7 @@ public class GameManager : MonoBehaviour, IEventListener
                 // other id is placed on the pusher.
                 if (itemId == 2014)
                 {
-                    pusher.AddWallTIme();
+                    pusher.AddWallTime();
                 }
                 else if (itemId == 8000 || itemId == 8001)
                 {
@@ -227,7 +227,7 @@ public class GameManager : MonoBehaviour, IEventListener
     {
         // RULLET_TIME is the minimum gap between shots; shots are also refused outside GameStart,
         // outside the allowed screen area, or while a tutorial tip is showing.
-        if (Global.GameState == GameState.State.GameStart && Time.time - Config.RULLET_TIME > laseShotTime && this.ShootRange(position) && Global.tutorialTip == null)
+        if (Global.GameState == GameState.State.GameStart && Time.time - Config.RULLET_TIME > lastShotTime && this.ShootRange(position) && Global.tutorialTip == null)
         {
             try
             {
@@ -249,7 +249,7 @@ public class GameManager : MonoBehaviour, IEventListener
                 if (Global.TutorialShoot)
                 {
                     weapon.Fire(position);
-                    laseShotTime = Time.time;
+                    lastShotTime = Time.time;
                 }
             }
             else
@@ -296,7 +296,7 @@ public class GameManager : MonoBehaviour, IEventListener
                         {
                             pusher.CreateCoin(5);
                         }
-                        laseShotTime = Time.time;
+                        lastShotTime = Time.time;
                     }
                 }
                 else
@@ -457,7 +457,7 @@ public class GameManager : MonoBehaviour, IEventListener
         pusher.skillOverDel += OverSkill;
         pusher.initCoins = Global.UserData.userPusherCoins;
         pusher.initItems = Global.UserData.userPusherItems;
-        pusher.initWallTIme = Global.UserData.leftWallTime;
+        pusher.initWallTime = Global.UserData.leftWallTime;
         pusher.Init();
         // A fresh level 1 player with no saved coins gets the starting coin layout.
         if (Global.UserData.level == 1 && Global.UserData.userPusherCoins.Count == 0)
@@ -944,7 +944,7 @@ public class GameManager : MonoBehaviour, IEventListener
         EventManager.Instance.SendEvent(new GameEvent("user_level_up", null));
         
         yield return new WaitForSeconds(2f);
-        pusher.AddWallTIme();
+        pusher.AddWallTime();
         
         yield return new WaitForSeconds(2f);
         pusher.RewardCoins();
@@ -1014,7 +1014,7 @@ public class GameManager : MonoBehaviour, IEventListener
             }
             else if (itemId == 2014)
             {
-                pusher.AddWallTIme();
+                pusher.AddWallTime();
             }
             //道具统计
             Global.UserData.earnItems++;
@@ -1092,7 +1092,7 @@ public class GameManager : MonoBehaviour, IEventListener
                 }
                 else if (itemId == 2014)
                 {
-                    pusher.AddWallTIme();
+                    pusher.AddWallTime();
                 }
 
             }

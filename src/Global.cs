@@ -36,7 +36,7 @@ public static class Global {
     //加载的动画
     public static LoadingView loading;
     public static bool debuger;
-    public static bool isNotRetrun;
+    public static bool isNotReturn;
     public static bool isMonsterIntroduce;
     public static UIPopView ui_Alert;
     public static GameObject tutorialTip;

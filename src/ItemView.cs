@@ -43,7 +43,7 @@ public class ItemView : MonoBehaviour
     {
         if (!isFall)
         {
-            if (transform.position.y < Config.COIN_DROP_HEIGH)
+            if (transform.position.y < Config.COIN_DROP_HEIGHT)
             {
                 itemFallDel(this);
                 isFall = true;

@@ -126,7 +126,7 @@ public class MenuView : MyBehaviour {
     }
 
     void OnClickReturn_main_menu() {
-        Global.isNotRetrun = true;
+        Global.isNotReturn = true;
         // Only one confirmation dialog at a time; a new one is made only if none exists or the
         // last one is no longer in use.
         if (confrim == null || !confrim.isUse) {
@@ -138,13 +138,13 @@ public class MenuView : MyBehaviour {
     }
 
     void ReturnMainApp() {
-        Global.isNotRetrun = false;
+        Global.isNotReturn = false;
         Global.loading.Show();
         EventManager.Instance.SendEvent(new GameEvent("game_exit"));
     }
 
     void CancelExitApp() {
-        Global.isNotRetrun = false;
+        Global.isNotReturn = false;
         // Cancelling sends the same pause event as opening the dialog.
         EventManager.Instance.SendEvent(new GameEvent("game_pause"));
     }

@@ -26,7 +26,7 @@ public class MonsterView : MonoBehaviour, IView
     public bool isTutorialMonster = false;
 
     public BulletTriggerEnterDelegate bulletDel;
-    public OutScreenDelegate outScreentDel;
+    public OutScreenDelegate outScreenDel;
     public MonsterToSlot monsterToSlotDel;
     public SlotTriggerEnterDelegate slotDel;
     public TutorialMonsterStopDelegate tutorialmsDel;
@@ -244,7 +244,7 @@ public class MonsterView : MonoBehaviour, IView
                     // every frame while it stays out there.
                     if (transform.position.x > 3.615f)
                     {
-                        outScreentDel(gameObject);
+                        outScreenDel(gameObject);
                     }
 
                     break;
@@ -253,7 +253,7 @@ public class MonsterView : MonoBehaviour, IView
                     transform.Translate(Vector3.right * Config.BELT_VELOCITY * Time.deltaTime);
                     if (transform.position.x > 3.615f)
                     {
-                        outScreentDel(gameObject);
+                        outScreenDel(gameObject);
                     }
                     break;
 

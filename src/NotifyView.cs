@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class NotifyView : MonoBehaviour {
     public string info;
-    Vector3 iniPosition;
+    Vector3 initPosition;
 
     void Start() {
         // With an empty info string, the text already set on the sprite stays.
@@ -14,18 +14,18 @@ public class NotifyView : MonoBehaviour {
             GetComponent<SpriteText>().Text = info;
         }
 
-        iniPosition = transform.position;
+        initPosition = transform.position;
         Invoke("MoveIn", 0f);
         Invoke("MoveOut", 1.5f);
         this.Invoke("Destroy", 2f);
     }
 
     void MoveIn() {
-        iTween.MoveFrom(gameObject, iniPosition - new Vector3(10f, 0f, 0f), 0.5f);
+        iTween.MoveFrom(gameObject, initPosition - new Vector3(10f, 0f, 0f), 0.5f);
     }
 
     void MoveOut() {
-        iTween.MoveTo(gameObject, iniPosition + new Vector3(10f, 0f, 0f), 0.5f);
+        iTween.MoveTo(gameObject, initPosition + new Vector3(10f, 0f, 0f), 0.5f);
     }
 
     void Destroy() {

@@ -48,7 +48,7 @@ public class Pusher : MyBehaviour, IModular {
     public List<PusherCoinModel> initCoins;
     public IList<ItemView> items;
     public List<PusherItemModel> initItems;
-    public float initWallTIme = 0f;
+    public float initWallTime = 0f;
 
     // Use this for initialization
     public void Init() {
@@ -82,8 +82,8 @@ public class Pusher : MyBehaviour, IModular {
             CreateItem(i.id, new Vector3(i.p_x, i.p_y, i.p_z), new Vector3(i.r_x, i.r_y, i.r_z));
         }
         // 墙壁时间
-        if (initWallTIme > 0) {
-            AddWallTIme(initWallTIme);
+        if (initWallTime > 0) {
+            AddWallTime(initWallTime);
         }
         // 金币框提示
         GameObject coinFlash = Global.loader.Get("coin_flash");
@@ -408,11 +408,11 @@ public class Pusher : MyBehaviour, IModular {
         pusherView.FullPush();
     }
 
-    public void AddWallTIme() {
-        AddWallTIme(Config.WALL_TIME);
+    public void AddWallTime() {
+        AddWallTime(Config.WALL_TIME);
     }
-    public void AddWallTIme(float time) {
-        wallView.AddWallTIme(time);
+    public void AddWallTime(float time) {
+        wallView.AddWallTime(time);
     }
 
     /*

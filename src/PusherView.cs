@@ -15,10 +15,10 @@ public class PusherView : MonoBehaviour, IView {
 	public Transform myTransform;
 	
 	private bool direction;
-	private int fullPushTImes;
+	private int fullPushTimes;
 	private bool isFullPush;
 	
-	private int moveTImes;
+	private int moveTimes;
 	
 	public void StartMove(){
 		
@@ -42,11 +42,11 @@ public class PusherView : MonoBehaviour, IView {
 		
 	public void FullPush(int times){
 		// Requests accumulate, so three calls of FullPush(1) give three full strokes in a row.
-		fullPushTImes += times;
+		fullPushTimes += times;
 	}
 	
 	void Awake(){
-		moveTImes = 0;
+		moveTimes = 0;
 		
 		myTransform = transform;
 		// Kinematic and gravity-free so iTween moves it and coins are shoved without the pusher
@@ -73,40 +73,40 @@ public class PusherView : MonoBehaviour, IView {
 				// position.
 				yield return new WaitForSeconds(Config.PUSHER_MOVE_TIME+0.1f);
 				direction = false;
-				while(fullPushTImes>0){
-					float moveTIme = Config.PUSHER_MOVE_FULL_TIME;
-					iTween.MoveTo(gameObject, transform.position - new Vector3(0,0,3.5f), moveTIme);
-					yield return new WaitForSeconds(moveTIme);
-					iTween.MoveTo(gameObject, transform.position + new Vector3(0,0,3.5f), moveTIme); 
-					yield return new WaitForSeconds(moveTIme);
+				while(fullPushTimes>0){
+					float moveTime = Config.PUSHER_MOVE_FULL_TIME;
+					iTween.MoveTo(gameObject, transform.position - new Vector3(0,0,3.5f), moveTime);
+					yield return new WaitForSeconds(moveTime);
+					iTween.MoveTo(gameObject, transform.position + new Vector3(0,0,3.5f), moveTime); 
+					yield return new WaitForSeconds(moveTime);
 					isFullPush = false;
 					// Called once per stroke with no null check, so a subscriber must be set
 					// before any full push runs.
 					fullPushOverDel();
-					fullPushTImes--;
+					fullPushTimes--;
 				}
 			}else{
-				// Every fifth forward stroke (moveTImes 0, 5, 10...) stops at MAX; the others
+				// Every fifth forward stroke (moveTimes 0, 5, 10...) stops at MAX; the others
 				// reach 0.1 further in z.
-				Vector3 targetPostion = moveTImes%5==0?  Config.PUSHER_MOVE_MAX : Config.PUSHER_MOVE_MAX+new Vector3(0,0,0.1f);
+				Vector3 targetPosition = moveTimes%5==0?  Config.PUSHER_MOVE_MAX : Config.PUSHER_MOVE_MAX+new Vector3(0,0,0.1f);
 				iTween.MoveTo(gameObject,iTween.Hash(
-				    "position", targetPostion,
+				    "position", targetPosition,
 					"time", Config.PUSHER_MOVE_TIME,
 				    "easeType",iTween.EaseType.linear));
 				yield return new WaitForSeconds(Config.PUSHER_MOVE_TIME+0.1f);
 				direction = true;
-				moveTImes++;
+				moveTimes++;
 			}
 		}
 	}
 	
 	
 	IEnumerator FullMove(){
-		float moveTIme = Config.PUSHER_MOVE_FULL_TIME;
-		iTween.MoveTo(gameObject, transform.position - new Vector3(0,0,3.5f), moveTIme);
-		yield return new WaitForSeconds(moveTIme);
-		iTween.MoveTo(gameObject, transform.position + new Vector3(0,0,3.5f), moveTIme); 
-		yield return new WaitForSeconds(moveTIme);
+		float moveTime = Config.PUSHER_MOVE_FULL_TIME;
+		iTween.MoveTo(gameObject, transform.position - new Vector3(0,0,3.5f), moveTime);
+		yield return new WaitForSeconds(moveTime);
+		iTween.MoveTo(gameObject, transform.position + new Vector3(0,0,3.5f), moveTime); 
+		yield return new WaitForSeconds(moveTime);
 		isFullPush = false;
 		fullPushOverDel();
 	}

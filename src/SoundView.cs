@@ -11,7 +11,7 @@ public class SoundView : MonoBehaviour, IView
 
     private bool played = false;
     private AudioSource audioSource;
-    private float addTIme = 0;
+    private float addTime = 0;
     #region IView implementation
 
     public void Destroy()
@@ -61,8 +61,8 @@ public class SoundView : MonoBehaviour, IView
 
     void Update()
     {
-        addTIme += Time.deltaTime;
-        if (playOnStart && addTIme > delayTime && !played)
+        addTime += Time.deltaTime;
+        if (playOnStart && addTime > delayTime && !played)
         {
             Play();
         }

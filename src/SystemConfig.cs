@@ -40,8 +40,8 @@ public static class SystemConfig
     /// <summary>
     /// 获取系统时间，秒为单位
     /// </summary>
-    /// <returns>The system TI me.</returns>
-    public static int GetSystemTIme()
+    /// <returns>The system time.</returns>
+    public static int GetSystemTime()
     {
         // Zero doubles as "not yet set", so the start time is worked out on the first call and
         // then fixed for the rest of the run.
@@ -389,7 +389,7 @@ public static class SystemConfig
             CollectionLevelModel _model = new CollectionLevelModel();
             LitJson.JsonData _r = _data[i];
             _model.Id = Convert.ToInt32(_r["Id"].ToString());
-            _model.CollectinId = Convert.ToInt32(_r["CollectionId"].ToString());
+            _model.CollectionId = Convert.ToInt32(_r["CollectionId"].ToString());
             _model.Set = Convert.ToInt32(_r["Set"].ToString());
             // An empty RewardCoins cell leaves the field at the model's default instead of failing
             // the parse.
@@ -422,7 +422,7 @@ public static class SystemConfig
     {
         // Expects exactly one row per collection and set pair. Throws if none exists, and returns
         // the earliest row if several do.
-        return CollectionLevelList.Where(level => level.CollectinId == collectionId && level.Set == set).First();
+        return CollectionLevelList.Where(level => level.CollectionId == collectionId && level.Set == set).First();
     }
 
     /// <summary>
@@ -433,7 +433,7 @@ public static class SystemConfig
     public static IList<CollectionLevelModel> GetCollectionListsByCollectionId(int collectionId)
     {
         // Order follows the file, not Set.
-        return CollectionLevelList.Where(level => level.CollectinId == collectionId).ToList();
+        return CollectionLevelList.Where(level => level.CollectionId == collectionId).ToList();
     }
     /// <summary>
     /// 加载升级表

@@ -19,7 +19,7 @@ public class TopUIView : MonoBehaviour
     private UIButton slotdebug;
     private PackedSprite coinAnim;
     public GameObject dailyBonusGo;
-    public DailyBonusView dailyBounusView;
+    public DailyBonusView dailyBonusView;
     private UIStateToggleBtn dailyBonusBtn;
     private SpriteText coin_anim;
     private Vector3 currentPosition;
@@ -88,8 +88,8 @@ public class TopUIView : MonoBehaviour
         UpdateDailyBonusIcon();
 
         dailyBonusGo = Global.loader.Get("ui_daily_bonus");
-        dailyBounusView = dailyBonusGo.AddComponent<DailyBonusView>();
-        dailyBounusView.dailyBonusDel += GetDailyBonus;
+        dailyBonusView = dailyBonusGo.AddComponent<DailyBonusView>();
+        dailyBonusView.dailyBonusDel += GetDailyBonus;
 
 
         if (Yodo1Manager.isCtays)
@@ -135,9 +135,9 @@ public class TopUIView : MonoBehaviour
             if (Global.UserData.lastBonusDay < Utili.GetToday())
             {
                 dailyBonusBtn.SetState(0);
-                if (!dailyBounusView.popVIew.isUse)
+                if (!dailyBonusView.popView.isUse)
                 {
-                    dailyBounusView.Open();
+                    dailyBonusView.Open();
                     EventManager.Instance.SendEvent(new GameEvent("game_pause"));
                 }
             }
@@ -158,9 +158,9 @@ public class TopUIView : MonoBehaviour
         if (dailyBonusDel())
         {
             UpdateDailyBonusIcon();
-            if (dailyBounusView.popVIew.isUse)
+            if (dailyBonusView.popView.isUse)
             {
-                dailyBounusView.OnClickClose();
+                dailyBonusView.OnClickClose();
             }
         }
     }

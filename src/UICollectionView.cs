@@ -11,7 +11,7 @@ public class UICollectionView : MonoBehaviour ,IUIView{
 	
 	public CollectionDelegate colDel;
 	 Transform content;
-	UIScrollList srollList;
+	UIScrollList scrollList;
 	UICollectionPopView popView;
 	IList<UICollectionItemView> collectionItemList;
 	void Awake() {
@@ -19,7 +19,7 @@ public class UICollectionView : MonoBehaviour ,IUIView{
 	}
 	void Init() {
 		content=transform.FindChild("content");
-		srollList=content.FindChild("scrolllist").GetComponent<UIScrollList>();
+		scrollList=content.FindChild("scrolllist").GetComponent<UIScrollList>();
 		collectionItemList=new List<UICollectionItemView>();
 		for(int i=0;i<SystemConfig.CollectionList.Count;i++){
 			CollectionModel model=SystemConfig.CollectionList[i];
@@ -33,7 +33,7 @@ public class UICollectionView : MonoBehaviour ,IUIView{
 			item.colDel+=new UICollectionItemView.CollectionDelegate(OpenCollectionPop);
 			item.addColDel+=new UICollectionItemView.AddColDelegate(AddItem);
 			item.Init();
-			srollList.AddItem(prefabIns);
+			scrollList.AddItem(prefabIns);
 			collectionItemList.Add(item);
 		}
 	}
@@ -85,7 +85,7 @@ public class UICollectionView : MonoBehaviour ,IUIView{
 		foreach(UICollectionItemView vv in collectionItemList){
 			if(vv.collectionModel==model){
 				vv.BindData();
-				srollList.ScrollToItem(vv.GetComponent<UIListItemContainer>(),0.5f);
+				scrollList.ScrollToItem(vv.GetComponent<UIListItemContainer>(),0.5f);
 			}
 		}
 	}
@@ -105,7 +105,7 @@ public class UICollectionView : MonoBehaviour ,IUIView{
 		foreach(UICollectionItemView vv in collectionItemList){
 			vv.BindData();
 		}
-		srollList.ScrollToItem(0,0);
+		scrollList.ScrollToItem(0,0);
 	}
 	#endregion
 }

@@ -11,16 +11,16 @@ public class UIWall : MonoBehaviour
 		btn.methodToInvoke = "Close";
     
 	}
-    public OnClickWallrNext GotoWallrNext;
+    public OnClickWallrNext GotoWallNext;
 
     /// <summary>
-    /// GotoWallrNext must be assigned before the button is pressed; it runs before the wall object
+    /// GotoWallNext must be assigned before the button is pressed; it runs before the wall object
     /// is destroyed.
     /// </summary>
     public void Close()
 	{
        
-		GotoWallrNext();
+		GotoWallNext();
 		Destroy (gameObject);
 	}
     private UIButton btn;

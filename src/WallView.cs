@@ -53,7 +53,7 @@ public class WallView : MonoBehaviour,IView {
 		move = false;
 	}
 	
-	public void AddWallTIme(float time){
+	public void AddWallTime(float time){
 		MoveTime += time;
 	}
 	
