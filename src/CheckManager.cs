@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 public class CheckManager : MonoBehaviour , IEventListener {
 
-	static  Dictionary<string, int> fi;
 	/// <summary>
 	/// Routes each registered event name to its handler. Unknown names are ignored, and false is
 	/// returned in every case.
@@ -63,9 +62,9 @@ public class CheckManager : MonoBehaviour , IEventListener {
 		// The list is comma-joined ids, compared as exact strings, so 1 does not match 17. An
 		// empty list splits into one empty entry and matches nothing.
 		string []checklist = Global.UserData.completeChecklist.Split (',');
-		foreach (string temp in checklist)
+		foreach (string completedId in checklist)
 		{
-			if(checkId.ToString() == temp)
+			if(checkId.ToString() == completedId)
 			{
 				return true;
 			}

@@ -54,9 +54,9 @@ public class GameManager : MonoBehaviour, IEventListener
                     slot.Add777Time(float.Parse(evt.GetEventInfo().ToString()));
                 break;
             case "create_item":
-                Hashtable hashtable = evt.GetEventInfo() as Hashtable;
-                int itemId = Convert.ToInt32(hashtable["itemid"]);
-                int count = Convert.ToInt32(hashtable["count"]);
+                Hashtable createInfo = evt.GetEventInfo() as Hashtable;
+                int itemId = Convert.ToInt32(createInfo["itemid"]);
+                int count = Convert.ToInt32(createInfo["count"]);
                 // 2014 extends the wall; skill coins 8000 and 8001 drop as special coins; any
                 // other id is placed on the pusher.
                 if (itemId == 2014)
@@ -76,10 +76,8 @@ public class GameManager : MonoBehaviour, IEventListener
                     UpdateUserInfo((int)evt.GetEventInfo(), "coin");
                 break;
             case "add_item":
-                Hashtable hashtable_2 = evt.GetEventInfo() as Hashtable;
-                int itemId_2 = Convert.ToInt32(hashtable_2["itemid"]);
-                int count_2 = Convert.ToInt32(hashtable_2["count"]);
-                this.AddItem(itemId_2, count_2);
+                Hashtable addInfo = evt.GetEventInfo() as Hashtable;
+                this.AddItem(Convert.ToInt32(addInfo["itemid"]), Convert.ToInt32(addInfo["count"]));
                 break;
             case "jackpot_reward":
                 MainCameraReset();
@@ -115,22 +113,22 @@ public class GameManager : MonoBehaviour, IEventListener
                     SaveData();
                 break;
             case "daily_bonus_reward":
-                int count_3 = int.Parse(evt.GetEventInfo().ToString());
+                int loginDays = int.Parse(evt.GetEventInfo().ToString());
                 // Daily bonus streak picks the prize: 10 or more days 9004, 7 to 9 9003, 5 to 6
                 // 9002, 3 to 4 9001, otherwise 9000.
-                if (count_3 >= 10)
+                if (loginDays >= 10)
                 {
                     pusher.CreateItem(9004, new Vector3(0, 2.5f, -4f), new Vector3(0, 0, 0));
                 }
-                else if (count_3 >= 7)
+                else if (loginDays >= 7)
                 {
                     pusher.CreateItem(9003, new Vector3(0, 2.5f, -4f), new Vector3(0, 0, 0));
                 }
-                else if (count_3 >= 5)
+                else if (loginDays >= 5)
                 {
                     pusher.CreateItem(9002, new Vector3(0, 2.5f, -4f), new Vector3(0, 0, 0));
                 }
-                else if (count_3 >= 3)
+                else if (loginDays >= 3)
                 {
                     pusher.CreateItem(9001, new Vector3(0, 2.5f, -4f), new Vector3(0, 0, 0));
                 }
@@ -323,8 +321,6 @@ public class GameManager : MonoBehaviour, IEventListener
 
     private bool ShootRange(Vector2 position)
     {
-        bool flag = false;
-
         Vector3 vec = Global.GUICamera.ScreenToWorldPoint(position);
 
         // Positions are in GUI camera world space; taps near the top edge at the right side are
@@ -340,7 +336,7 @@ public class GameManager : MonoBehaviour, IEventListener
             }
         }
         
-        return flag;
+        return false;
     }
 
     private void InitCover()
@@ -430,8 +426,7 @@ public class GameManager : MonoBehaviour, IEventListener
 
     private void InitGUICamera()
     {
-        GameObject guiCamera = this.gameObject;
-        Global.GUICamera = guiCamera.GetComponent<Camera>();
+        Global.GUICamera = this.gameObject.GetComponent<Camera>();
     }
 
     private void InitSlot()
@@ -619,11 +614,9 @@ public class GameManager : MonoBehaviour, IEventListener
 
     private bool OpenSlotMouse(MonsterModel model)
     {
-        bool flag = false;
-
         slot.OpenSlotMouse();
 
-        return flag;
+        return false;
     }
 
     private void CloseSlotMouse()
@@ -1106,7 +1099,7 @@ public class GameManager : MonoBehaviour, IEventListener
 
     private void UnlockMonster()
     {
-        bool flag = false;
+        bool anyUnlocked = false;
         foreach (MonsterModel model in SystemConfig.MonsterList)
         {
             // Every monster whose unlock level is reached and that is not yet in the list is
@@ -1119,11 +1112,11 @@ public class GameManager : MonoBehaviour, IEventListener
                 {
                     this.OnMonsterUnlock(model);
                 }
-                flag = true;
+                anyUnlocked = true;
             }
         }
         //图鉴是否解锁
-        if (flag)
+        if (anyUnlocked)
         {
             arena.availableMonster = Global.UserData.unlockMonsters;
         }
