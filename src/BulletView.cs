@@ -11,7 +11,7 @@ public class BulletView : MonoBehaviour, IView {
 
     public delegate void OutOfRangeDelegate(BulletView view,bool hit);
 
-    public Vector3 targetPosition;
+    public Vector3 moveDirection;
 
     public OutOfRangeDelegate outOfRangeDel;
 
@@ -23,9 +23,8 @@ public class BulletView : MonoBehaviour, IView {
     {
         // Moves only after Play has set move, and only while the state is Move.
         if(move && state == BulletState.Move){
-            // targetPosition is a per-second direction here, scaled by BULLET_VELOCITY, not a
-            // point to reach.
-            transform.Translate(targetPosition * Time.deltaTime * Config.BULLET_VELOCITY);           
+            // A per-second direction, scaled by BULLET_VELOCITY.
+            transform.Translate(moveDirection * Time.deltaTime * Config.BULLET_VELOCITY);           
         }   
     }
 

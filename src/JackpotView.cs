@@ -65,12 +65,12 @@ public class JackpotView : MyBehaviour {
             // Weighted pick: rates are summed in order until they pass the roll. With rates 0.5,
             // 0.3, 0.2 and a roll of 0.6, the running total reaches 0.8 at index 1. If the rates
             // sum to no more than the roll, index stays 0.
-            float ranFlt = Random.Range(0f, 1f);
+            float roll = Random.Range(0f, 1f);
             double total = 0f;
             int index = 0;
             for (int i = 0; i < SystemConfig.JackpotList.Count; i++) {
                 total += SystemConfig.JackpotList[i].Rate;
-                if (total > ranFlt) {
+                if (total > roll) {
                     index = i;
                     break;
                 }

@@ -493,9 +493,7 @@ public class Pusher : MyBehaviour, IModular {
             // At most 25 coins, five rows, per batch. The whole batch shares one random rotation.
             int c = jackpotCoins > 25 ? 25 : jackpotCoins;
             jackpotCoins -= c;
-            // Despite its name, this vector is passed as the rotation argument of CreateCoin, so
-            // it gives Euler angles and not a force.
-            Vector3 force = new Vector3(Random.Range(0f, 360f), 0f, Random.Range(0f, 360f));
+            Vector3 rotation = new Vector3(Random.Range(0f, 360f), 0f, Random.Range(0f, 360f));
             for (int i = 0; i < c; i++) {
                 float x = 0f;
                 float z = -1.25f - 0.6f * (i / 5);
@@ -506,7 +504,7 @@ public class Pusher : MyBehaviour, IModular {
                     case 3: x = -1.2f; break;
                     case 4: x = 1.2f; break;
                 }
-                CreateCoin(new Vector3(x, y, z), force);
+                CreateCoin(new Vector3(x, y, z), rotation);
             }
         }
     }

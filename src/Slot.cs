@@ -53,16 +53,16 @@ public class Slot : MonoBehaviour, IModular {
 
         bool isMatch = false;
 
-        // The entries' Percentage values act as consecutive slices of [0,1]. If r falls past all
-        // of them, a mixed line is produced instead.
-        double ra = Random.Range(0f, 1f);
+        // The entries' Percentage values act as consecutive slices of [0,1]. If the roll falls past
+        // all of them, a mixed line is produced instead.
+        double roll = Random.Range(0f, 1f);
         foreach (SlotModel sm in SystemConfig.SlotList) {
-            if (ra < sm.Percentage) {
+            if (roll < sm.Percentage) {
                 resultList.Enqueue(sm.Id + "," + sm.Id + "," + sm.Id);
                 isMatch = true;
                 break;
             } else {
-                ra -= sm.Percentage;
+                roll -= sm.Percentage;
             }
         }
         if (!isMatch) {
@@ -97,16 +97,13 @@ public class Slot : MonoBehaviour, IModular {
         }
     }
     public bool ResetSlotData() {
-        bool out_ = false;
         InitData();
-        return out_;
+        return false;
     }
 
     //新手开启老虎机鼠标响应
     public bool OpenSlotMouse(){
-        bool out_ = false;
-        out_ = slotView.OpenSlotMouse();
-        return out_;
+        return slotView.OpenSlotMouse();
     }
 
     //新手屏蔽老虎机鼠标响应
@@ -137,11 +134,11 @@ public class Slot : MonoBehaviour, IModular {
             currentResult = "1,1,1";
         } else {
             if (Slot777Time > 0f) {
-                float ram = Random.Range(0f, 1f);
+                float roll = Random.Range(0f, 1f);
                 // Pity system: each miss during the boost raises the chance by the step size, and
                 // a hit resets it to the base rate. Once the boost ends, the rate goes back to
                 // base.
-                if (ram > 1f - current777Rate) {
+                if (roll > 1f - current777Rate) {
                     currentResult = "1,1,1";
                     current777Rate = Config.SLOT_777_BASE_RATE;
                     return;
@@ -153,8 +150,8 @@ public class Slot : MonoBehaviour, IModular {
             }
             // When the meter is full, a second pity chance works the same way with its own rate.
             if (Global.UserData.fullPoints >= Config.MAX_FULL) {
-                float ram = Random.Range(0f, 1f);
-                if (ram > 1f - fullCurrent777Rate) {
+                float roll = Random.Range(0f, 1f);
+                if (roll > 1f - fullCurrent777Rate) {
                     currentResult = "1,1,1";
                     fullCurrent777Rate = Config.SLOT_FULL_777_BASE_RATE;
                     return;

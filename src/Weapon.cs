@@ -127,8 +127,8 @@ public class Weapon : MonoBehaviour, IModular
         bullet.transform.position = new Vector3(0, 3.65f, -7.28f);
         bullet.transform.rotation = Quaternion.Euler(new Vector3(0, eulerZ, 0));
 
-        // The target is an offset from the muzzle, not a world point.
-        bulletView.targetPosition = new Vector3(0, 5f, -0.2f) - bullet.transform.position;
+        // The direction runs from the muzzle towards (0, 5, -0.2).
+        bulletView.moveDirection = new Vector3(0, 5f, -0.2f) - bullet.transform.position;
         bulletList.Add(bulletView.gameObject);
         bulletView.Play();
         
@@ -144,10 +144,9 @@ public class Weapon : MonoBehaviour, IModular
             bulletList = new List<GameObject>();
         }
 
-		Vector2 touchPosition = position;
 		// Angle in degrees from the screen centre: a tap at the right edge gives atan(0.5 * 1.5 *
 		// width / height); with 1024x768 that is atan(1.0), 45 degrees.
-		float angle = Mathf.Atan((touchPosition.x-Screen.width/2)/(Screen.height)*1.5f)/3.1415926f*180;
+		float angle = Mathf.Atan((position.x-Screen.width/2)/(Screen.height)*1.5f)/3.1415926f*180;
 
         // Init bullet.
         BulletView bulletView;
@@ -166,11 +165,11 @@ public class Weapon : MonoBehaviour, IModular
         }
         // Shifts the muzzle sideways by up to 0.3 units at either screen edge, with 0 at the
         // centre.
-        float addeY = (position.x-Screen.width/2)/Screen.width*2f*0.3f;
-		bullet.transform.position = new Vector3(addeY, 3.26f, -7.12f);
+        float offsetX = (position.x-Screen.width/2)/Screen.width*2f*0.3f;
+		bullet.transform.position = new Vector3(offsetX, 3.26f, -7.12f);
         bullet.transform.rotation = Quaternion.Euler(new Vector3(0, angle, 0));
 
-        bulletView.targetPosition = new Vector3(0, 5f, -0.2f) - bullet.transform.position;
+        bulletView.moveDirection = new Vector3(0, 5f, -0.2f) - bullet.transform.position;
         bulletList.Add(bulletView.gameObject);
         bulletView.Play();
         
