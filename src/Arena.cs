@@ -179,12 +179,12 @@ public class Arena : MonoBehaviour, IModular
             view.outScreenDel += new MonsterView.OutScreenDelegate(DestroyMonster);
             view.monsterToSlotDel += new MonsterView.MonsterToSlot(MonsterDead);
             view.slotDel += new MonsterView.SlotTriggerEnterDelegate(OnSlotTriggerEnter);
-            view.tutorialmsDel += new MonsterView.TutorialMonsterStopDelegate(BeltViewPause);
+            view.tutorialStopDel += new MonsterView.TutorialMonsterStopDelegate(BeltViewPause);
         }
 
         view.monsterModel = monsterModelList[currentMonsterIndex];
         // Spawns at x = -4 and keeps the object's current y and z.
-        obj.transform.position = new Vector3(-4, obj.transform.position.y + 0, obj.transform.position.z);
+        obj.transform.position = new Vector3(-4, obj.transform.position.y, obj.transform.position.z);
         view.monsterIndex = currentMonsterIndex;
         this.monsterList.Add(obj);
         view.Init();
@@ -239,7 +239,7 @@ public class Arena : MonoBehaviour, IModular
             view.outScreenDel += new MonsterView.OutScreenDelegate(DestroyMonster);
             view.monsterToSlotDel += new MonsterView.MonsterToSlot(MonsterDead);
             view.slotDel += new MonsterView.SlotTriggerEnterDelegate(OnSlotTriggerEnter);
-            view.tutorialmsDel += new MonsterView.TutorialMonsterStopDelegate(BeltViewPause);
+            view.tutorialStopDel += new MonsterView.TutorialMonsterStopDelegate(BeltViewPause);
         }
 
         view.monsterModel = monsterModelList[index];
@@ -283,13 +283,13 @@ public class Arena : MonoBehaviour, IModular
         view.outScreenDel += new MonsterView.OutScreenDelegate(DestroyMonster);
         view.monsterToSlotDel += new MonsterView.MonsterToSlot(MonsterDead);
         view.slotDel += new MonsterView.SlotTriggerEnterDelegate(OnSlotTriggerEnter);
-        view.tutorialmsDel += new MonsterView.TutorialMonsterStopDelegate(BeltViewPause);
+        view.tutorialStopDel += new MonsterView.TutorialMonsterStopDelegate(BeltViewPause);
 
         // Makes DestroyMonster destroy this object instead of pooling it.
         view.isTutorialMonster = true;
         view.monsterModel = monsterModelList[index];
         view.monsterIndex = index;
-        obj.transform.position = new Vector3(-3.5f, obj.transform.position.y + 0, obj.transform.position.z);
+        obj.transform.position = new Vector3(-3.5f, obj.transform.position.y, obj.transform.position.z);
 
         view.Init();
         view.Play();
@@ -398,11 +398,8 @@ public class Arena : MonoBehaviour, IModular
 
     private bool MonsterDead(GameObject monster)
     {
-        bool result = false;
-        
         // Forwards the base MonsterModel. monsterDeadDel must be assigned.
-        result = this.monsterDeadDel(monster.GetComponent<MonsterView>().monsterModel.MonsterModel);
-        return result;
+        return this.monsterDeadDel(monster.GetComponent<MonsterView>().monsterModel.MonsterModel);
     }
 
     private void OnSlotTriggerEnter()

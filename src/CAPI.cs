@@ -79,12 +79,12 @@ public class CAPI : API
         object form = CreateForm(user.uid, "user", "saveUserInfo", JsonMapper.ToJson(parameter));
 
         InitReturnDelegate(del);
-        InitDoneDelegate(LoadDel);
+        InitDoneDelegate(SaveUserInfoDel);
 
         StartCoroutine(GetInfo(form));
     }
 
-    private void LoadDel(APIInfo info)
+    private void SaveUserInfoDel(APIInfo info)
     {
         if (returnDelegate != null)
         {

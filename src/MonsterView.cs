@@ -8,7 +8,7 @@ public class MonsterView : MonoBehaviour, IView
 {
     public delegate void BulletTriggerEnterDelegate(MonsterView view, GameObject bullet);
     public delegate bool MonsterToSlot(GameObject monster);
-    public delegate void OutScreenDelegate(GameObject bullet);
+    public delegate void OutScreenDelegate(GameObject monster);
     public delegate void SlotTriggerEnterDelegate();
     public delegate void TutorialMonsterStopDelegate();
 
@@ -29,7 +29,7 @@ public class MonsterView : MonoBehaviour, IView
     public OutScreenDelegate outScreenDel;
     public MonsterToSlot monsterToSlotDel;
     public SlotTriggerEnterDelegate slotDel;
-    public TutorialMonsterStopDelegate tutorialmsDel;
+    public TutorialMonsterStopDelegate tutorialStopDel;
 
     private bool move = false;
     private MonsterState state;
@@ -131,8 +131,8 @@ public class MonsterView : MonoBehaviour, IView
         {
             if (monsterModel.MonsterModel.Id == 7)
             {
-                GameObject go2 = UnityFactory.CreateParticleEffect("smoke", transform, new Vector3(0, -1f, 0));
-                go2.GetComponent<EffectView>().Show();
+                GameObject smoke = UnityFactory.CreateParticleEffect("smoke", transform, new Vector3(0, -1f, 0));
+                smoke.GetComponent<EffectView>().Show();
             }
             StartCoroutine(DelayDestroy());
         }
@@ -190,7 +190,7 @@ public class MonsterView : MonoBehaviour, IView
                             if (transform.position.x > 0)
                             {
                                 transform.position = new Vector3(0, transform.position.y, transform.position.z);
-                                tutorialmsDel();
+                                tutorialStopDel();
                                 tutorialStop = true;
                                 if (lightEffect != null && !lightEffect.active)
                                 {

@@ -65,7 +65,6 @@ public class UnityFactory : MonoBehaviour {
                 return false;
             }
 
-            bool ret = false;
             // The list is rebuilt on every save, so the stored board holds only the coins passed
             // in this time.
             Global.UserData.userPusherCoins = new List<PusherCoinModel>();
@@ -123,9 +122,8 @@ public class UnityFactory : MonoBehaviour {
 			json = JsonMapper.ToJson(Global.UserData);
 			json = Utili.EncryptDES(json);
 			Utili.SaveJsonFile("user", "data", json);		
-			ret = true;
 
-			return ret;
+			return true;
 		}
 
 		//加载用户数据
@@ -176,7 +174,7 @@ public class UnityFactory : MonoBehaviour {
         {
             // Setting the name drops the "(Clone)" suffix, so the object can later be found by its
             // prefab name.
-            GameObject go = (GameObject)Instantiate(Resources.Load("Prefab/Effect/" + name)) as GameObject;
+            GameObject go = (GameObject)Instantiate(Resources.Load("Prefab/Effect/" + name));
             go.name = name;
 
             return go;
@@ -199,7 +197,7 @@ public class UnityFactory : MonoBehaviour {
             // The prefab file name is the item id itself, and 3D and 2D items live in separate
             // folders.
             string preFabName = is3D ? "Prefab/Item/" : "Prefab/Item2D/";
-            GameObject go = (GameObject)Instantiate(Resources.Load(preFabName + id.ToString())) as GameObject;
+            GameObject go = (GameObject)Instantiate(Resources.Load(preFabName + id.ToString()));
             go.transform.localPosition = Vector3.zero;
 
 
@@ -285,7 +283,7 @@ public class UnityFactory : MonoBehaviour {
         //提醒
         public static GameObject Notify(string info)
         {
-            GameObject go = (GameObject)Instantiate(Resources.Load("Prefab/UI/ui_notify")) as GameObject;
+            GameObject go = (GameObject)Instantiate(Resources.Load("Prefab/UI/ui_notify"));
             NotifyView view = go.AddComponent<NotifyView>();
             view.info = info;
             return go;
@@ -294,10 +292,10 @@ public class UnityFactory : MonoBehaviour {
         //解锁
         public static GameObject Notify_UnlockMonster(string id)
         {
-            GameObject go = (GameObject)Instantiate(Resources.Load("Prefab/UI/ui_notify_monster")) as GameObject;
+            GameObject go = (GameObject)Instantiate(Resources.Load("Prefab/UI/ui_notify_monster"));
             // The monster picture prefab is looked up by the id string and placed at the origin of
             // the "pic" child.
-            GameObject pic = (GameObject) Instantiate(Resources.Load("Prefab/monster2D/" + id)) as GameObject;
+            GameObject pic = (GameObject) Instantiate(Resources.Load("Prefab/monster2D/" + id));
 
             pic.transform.parent = go.transform.FindChild("pic");
             pic.transform.localPosition = Vector3.zero;
@@ -329,7 +327,7 @@ public class UnityFactory : MonoBehaviour {
             GameObject exist = GameObject.Find("ui_log");
             if (exist == null)
             {
-                ui = (GameObject)Instantiate(Resources.Load("Prefab/Log/log_content")) as GameObject;
+                ui = (GameObject)Instantiate(Resources.Load("Prefab/Log/log_content"));
                 ui.name = displayName;
                 ui.AddComponent<LogView>();
                 ui.AddComponent<UIPopView>().isCache = false;
@@ -345,7 +343,7 @@ public class UnityFactory : MonoBehaviour {
             // new.
             if (Global.loading == null)
             {
-                GameObject go = (GameObject)Instantiate(Resources.Load("Prefab/UI/ui_loading")) as GameObject;
+                GameObject go = (GameObject)Instantiate(Resources.Load("Prefab/UI/ui_loading"));
                 Global.loading = go.AddComponent<LoadingView>();
             }
         }
