@@ -21,8 +21,7 @@ public class UIChecklistView : MonoBehaviour, IUIView
 
         foreach (CheckModel checkModel in SystemConfig.CheckList)
         {
-            UnityEngine.Object so = Resources.Load("Prefab/UI/ui_checklist_item");
-            GameObject itemGo = Instantiate(so) as GameObject;
+            GameObject itemGo = Instantiate(Resources.Load("Prefab/UI/ui_checklist_item")) as GameObject;
             UICheckItemVIew view = itemGo.AddComponent<UICheckItemVIew>();
             view.checkModel = checkModel;
  
@@ -42,20 +41,20 @@ public class UIChecklistView : MonoBehaviour, IUIView
         string [] checkedIds = Global.UserData.completeChecklist.Split(',');
         foreach (UICheckItemVIew viewItem in checkItemList)
         {
-            bool check = false;
+            bool isChecked = false;
             if (checkedIds.Length > 0)
             {
-                foreach (string s in checkedIds)
+                foreach (string checkedId in checkedIds)
                 {
-                    if (s == viewItem.checkModel.Id.ToString())
+                    if (checkedId == viewItem.checkModel.Id.ToString())
                     {
-                        check = true;
+                        isChecked = true;
                         break;
                     }
                 }
             }
 
-            if (check)
+            if (isChecked)
             {
                 viewItem.transform.FindChild("icon_no").localPosition = new Vector3(-2.0f, 0.026f, 1.0f);
                 viewItem.transform.FindChild("icon_yes").localPosition = new Vector3(-2.0f, 0.026f, -0.5f);

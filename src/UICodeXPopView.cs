@@ -12,23 +12,21 @@ public class UICodeXPopView : MonoBehaviour
     {
         content = transform.FindChild("content");
 
-        UnityEngine.Object so = Resources.Load("Prefab/monster2D/monster_" + model.Id.ToString());
-        GameObject a = Instantiate(so) as GameObject;
+        GameObject pic = Instantiate(Resources.Load("Prefab/monster2D/monster_" + model.Id.ToString())) as GameObject;
 
-        a.transform.parent = content.FindChild("pic");
-        a.transform.localPosition = Vector3.zero;
-        a.transform.localScale = new Vector3(1, 1, 1);
+        pic.transform.parent = content.FindChild("pic");
+        pic.transform.localPosition = Vector3.zero;
+        pic.transform.localScale = new Vector3(1, 1, 1);
 
         content.FindChild("name").GetComponent<SpriteText>().Text = model.Name;
         content.FindChild("bg").GetComponent<UIButton>().scriptWithMethodToInvoke = this;
         content.FindChild("bg").GetComponent<UIButton>().methodToInvoke = "OnClickClose";
 
 
-        UnityEngine.Object soz = Resources.Load("Prefab/MonsterDes/" + model.Id.ToString());
-        GameObject b = Instantiate(soz) as GameObject;
-        b.transform.parent = content;
-        b.transform.localPosition = new Vector3(0, -2.53f, -0.1f);
-        b.transform.localScale = new Vector3(1, 1, 1);
+        GameObject description = Instantiate(Resources.Load("Prefab/MonsterDes/" + model.Id.ToString())) as GameObject;
+        description.transform.parent = content;
+        description.transform.localPosition = new Vector3(0, -2.53f, -0.1f);
+        description.transform.localScale = new Vector3(1, 1, 1);
     }
 
     /// <summary>

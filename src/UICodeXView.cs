@@ -83,24 +83,22 @@ public class UICodeXView:MonoBehaviour,IUIView {
 	}
 	#region IUIView implementation
 	public void BindData() {
-		foreach(UICodeXItemView vv in codexList){
-			GameObject v=vv.gameObject;
-			UIButton btn=v.transform.FindChild("btn").GetComponent<UIButton>();
+		foreach(UICodeXItemView itemView in codexList){
+			GameObject row=itemView.gameObject;
+			UIButton btn=row.transform.FindChild("btn").GetComponent<UIButton>();
 			
-			Transform btnDisabled=v.transform.Find("btn_disabled");
-			GameObject mbg=v.transform.FindChild("mbg/2d").gameObject;
-			// Despite its name, isLock is true when the id is in the comma-separated unlock list,
-			// and that branch shows the monster normally.
-			bool isLock=Utili.InArray(vv.model.Id+"",Global.UserData.unlockMonsters.Split(new char[]{','}));
-			if(!isLock){
+			Transform btnDisabled=row.transform.Find("btn_disabled");
+			GameObject mbg=row.transform.FindChild("mbg/2d").gameObject;
+			bool isUnlocked=Utili.InArray(itemView.model.Id+"",Global.UserData.unlockMonsters.Split(new char[]{','}));
+			if(!isUnlocked){
 				// Rendering with a text shader in black turns the sprite into a flat silhouette.
 				mbg.transform.renderer.material.shader=Shader.Find("GUI/Text Shader");
 				mbg.transform.renderer.material.color=Color.black;
 				
 				// Z order decides which of the paired objects is in front: at -0.3 the locker
 				// shows, at 1 it sits behind the sprite.
-				v.transform.FindChild("mbg/locker").transform.localPosition=new Vector3(-0.38f,-0.355f,-0.3f);
-				v.transform.FindChild("name").GetComponent<SpriteText>().Text="等级%num%解锁！".Replace("%num%",vv.model.UnlockLevel+"");
+				row.transform.FindChild("mbg/locker").transform.localPosition=new Vector3(-0.38f,-0.355f,-0.3f);
+				row.transform.FindChild("name").GetComponent<SpriteText>().Text="等级%num%解锁！".Replace("%num%",itemView.model.UnlockLevel+"");
 				// Swapping z puts the disabled button in front (-0.2) and pushes the live one back
 				// (1).
 				btn.transform.localPosition=new Vector3(2f,0.34f,1);
@@ -108,8 +106,8 @@ public class UICodeXView:MonoBehaviour,IUIView {
 			}else{
 				mbg.transform.renderer.material.shader=Shader.Find("Unlit/UnlitAlphaWithFade");
 				mbg.transform.renderer.material.color=Color.white;
-				v.transform.FindChild("mbg/locker").transform.localPosition=new Vector3(-0.38f,-0.355f,1f);
-				v.transform.FindChild("name").GetComponent<SpriteText>().Text=vv.model.Name;
+				row.transform.FindChild("mbg/locker").transform.localPosition=new Vector3(-0.38f,-0.355f,1f);
+				row.transform.FindChild("name").GetComponent<SpriteText>().Text=itemView.model.Name;
 				btnDisabled.localPosition=new Vector3(2f,0.34f,1f);
 				btn.transform.localPosition=new Vector3(2f,0.34f,-0.2f);
 			}

@@ -80,15 +80,15 @@ public class UICollectionItemView:MonoBehaviour {
 	public void BindData(){
 		// Only slots with a matching user item get a count; other slots keep whatever text the
 		// prefab holds, which the parse below then reads.
-		foreach(UserItemModel vv in userItemList){
-			if(vv.itemId==collectionModel.Item1){
-				txt1.Text=vv.count+"";
-			}else if(vv.itemId==collectionModel.Item2){
-				txt2.Text=vv.count+"";
-			}else if(vv.itemId==collectionModel.Item3){
-				txt3.Text=vv.count+"";
-			}else if(vv.itemId==collectionModel.Item4){
-				txt4.Text=vv.count+"";
+		foreach(UserItemModel userItem in userItemList){
+			if(userItem.itemId==collectionModel.Item1){
+				txt1.Text=userItem.count+"";
+			}else if(userItem.itemId==collectionModel.Item2){
+				txt2.Text=userItem.count+"";
+			}else if(userItem.itemId==collectionModel.Item3){
+				txt3.Text=userItem.count+"";
+			}else if(userItem.itemId==collectionModel.Item4){
+				txt4.Text=userItem.count+"";
 			}
 		}
 		// Any slot at zero disables the exchange: the live button moves back to z 1 and the

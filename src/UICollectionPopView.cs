@@ -66,19 +66,19 @@ public class UICollectionPopView:MonoBehaviour,IUIView {
 		}
 	}
 	
-	private void Set(int setCount){
+	private void Set(int setNumber){
 		// The popup closes only when the delegate reports that the exchange went through.
-		if(setDel(collectionModel,setCount)){
+		if(setDel(collectionModel,setNumber)){
 			OnClickClose();
 		}
 	}
 	
 	private void Set(IUIObject obj){
-		UIStateToggleBtn state=obj.transform.GetComponent<UIStateToggleBtn>();
+		UIStateToggleBtn tappedButton=obj.transform.GetComponent<UIStateToggleBtn>();
 		for(int i=0;i<buttonList.Length;i++){
-			UIStateToggleBtn v=buttonList[i];
-			v.SetState(0);
-			if(state==v){
+			UIStateToggleBtn button=buttonList[i];
+			button.SetState(0);
+			if(tappedButton==button){
 				selectIndex=i+1;
 			}
 		}
@@ -96,7 +96,7 @@ public class UICollectionPopView:MonoBehaviour,IUIView {
 			ok_disabled.SetActiveRecursively(false);
 		}
 		// Every toggle was cleared above, so only the tapped one ends up selected.
-		state.SetState(1);
+		tappedButton.SetState(1);
 	}
 	
 	private void Exchange(){
@@ -106,9 +106,9 @@ public class UICollectionPopView:MonoBehaviour,IUIView {
 	}
 	
 	private int GetItemCount(int itemid){
-		IEnumerable<UserItemModel> l=userItemList.Where(item=>item.itemId==itemid);
-		if(l.Count()>0){
-			return l.First().count;
+		IEnumerable<UserItemModel> matches=userItemList.Where(item=>item.itemId==itemid);
+		if(matches.Count()>0){
+			return matches.First().count;
 		}
 		return 0;
 	}

@@ -24,8 +24,7 @@ public class UICollectionView : MonoBehaviour ,IUIView{
 		for(int i=0;i<SystemConfig.CollectionList.Count;i++){
 			CollectionModel model=SystemConfig.CollectionList[i];
 			
-			UnityEngine.Object prefab=Resources.Load("Prefab/UI/ui_collection_content");
-			GameObject prefabIns=Instantiate(prefab) as GameObject;
+			GameObject prefabIns=Instantiate(Resources.Load("Prefab/UI/ui_collection_content")) as GameObject;
 			
 			UICollectionItemView item=prefabIns.AddComponent<UICollectionItemView>();
 			item.collectionModel=model;
@@ -82,10 +81,10 @@ public class UICollectionView : MonoBehaviour ,IUIView{
 	}
 	
 	private void RefreshCollectionItem(CollectionModel model){
-		foreach(UICollectionItemView vv in collectionItemList){
-			if(vv.collectionModel==model){
-				vv.BindData();
-				scrollList.ScrollToItem(vv.GetComponent<UIListItemContainer>(),0.5f);
+		foreach(UICollectionItemView itemView in collectionItemList){
+			if(itemView.collectionModel==model){
+				itemView.BindData();
+				scrollList.ScrollToItem(itemView.GetComponent<UIListItemContainer>(),0.5f);
 			}
 		}
 	}
@@ -102,8 +101,8 @@ public class UICollectionView : MonoBehaviour ,IUIView{
 	}
 	
 	public void BindData() {
-		foreach(UICollectionItemView vv in collectionItemList){
-			vv.BindData();
+		foreach(UICollectionItemView itemView in collectionItemList){
+			itemView.BindData();
 		}
 		scrollList.ScrollToItem(0,0);
 	}
