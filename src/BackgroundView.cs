@@ -12,7 +12,7 @@ public class BackgroundView : MonoBehaviour {
 		// gap.
 		InvokeRepeating("MoveCloud",0,30);
 		if(Yodo1Manager.isCtays){
-			cloud.gameObject.SetActiveRecursively(false);
+			cloud.SetActiveRecursively(false);
 		}
 	}
 	

@@ -11,10 +11,10 @@ public class ChecklistEffectView : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		content = transform.FindChild("content");
-		checkTxt = content.transform.FindChild("txt").GetComponent<SpriteText>();
+		checkTxt = content.FindChild("txt").GetComponent<SpriteText>();
 		checkTxt.Text = checkName;
 		
-		StartCoroutine(Destroy());
+		StartCoroutine(CloseAfterDelay());
 	}
 	
 	// Update is called once per frame
@@ -25,7 +25,7 @@ public class ChecklistEffectView : MonoBehaviour {
 	/// <summary>
 	/// Closes itself 2 s after showing; needs a UIPopView on the same object.
 	/// </summary>
-	IEnumerator Destroy(){
+	IEnumerator CloseAfterDelay(){
 		yield return new WaitForSeconds(2.0f);
 		gameObject.GetComponent<UIPopView>().Close();
 	}

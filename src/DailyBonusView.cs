@@ -13,7 +13,7 @@ public class DailyBonusView : MonoBehaviour {
 	private Transform content;
 	
 	private UISlider slider;
-	private UIButton setBtn;
+	private UIButton getBtn;
 	
 	private SpriteText txt;
 	private Transform reward;
@@ -35,7 +35,7 @@ public class DailyBonusView : MonoBehaviour {
 		content = myTransform.FindChild("content");
 		
 		slider = content.FindChild("day_slider").GetComponent<UISlider>();
-		setBtn = content.FindChild("btn").GetComponent<UIButton>();
+		getBtn = content.FindChild("btn").GetComponent<UIButton>();
 		
 		txt = content.FindChild("txt").GetComponent<SpriteText>();
 		reward = content.FindChild("reward");
@@ -52,7 +52,7 @@ public class DailyBonusView : MonoBehaviour {
 		if(Global.UserData.continuousLoginDay > 10){
 			oldSliderValue = 1;
 		}else{
-			oldSliderValue = (float)Global.UserData.continuousLoginDay/(float)10;
+			oldSliderValue = (float)Global.UserData.continuousLoginDay/10f;
 		}
 		
 		// A last bonus older than yesterday breaks the streak: the count is reset to 0 before the
@@ -60,8 +60,8 @@ public class DailyBonusView : MonoBehaviour {
 		if(Global.UserData.lastBonusDay < Utili.GetYesterday()){
 			// Chooses the state shown: state1 stays only when the streak is broken and the clamped
 			// next day is not 1.
-			int continuoutDay = Global.UserData.continuousLoginDay+1>10? 10:Global.UserData.continuousLoginDay+1;
-			if(continuoutDay != 1){
+			int nextLoginDay = Global.UserData.continuousLoginDay+1>10? 10:Global.UserData.continuousLoginDay+1;
+			if(nextLoginDay != 1){
 				state2.active = false;
 				
 			}else{
@@ -79,12 +79,12 @@ public class DailyBonusView : MonoBehaviour {
 		if(Global.UserData.continuousLoginDay+1 > 10){
 			newSliderValue = 1;
 		}else{
-			newSliderValue = (float)(Global.UserData.continuousLoginDay+1)/(float)10;
+			newSliderValue = (float)(Global.UserData.continuousLoginDay+1)/10f;
 		}
 		
-		setBtn.SetInputDelegate(UnityFactory.OnGUIClick);
-		setBtn.scriptWithMethodToInvoke = this;
-		setBtn.methodToInvoke = "OnClickGetBtn";
+		getBtn.SetInputDelegate(UnityFactory.OnGUIClick);
+		getBtn.scriptWithMethodToInvoke = this;
+		getBtn.methodToInvoke = "OnClickGetBtn";
 		
 		
 		slider.Value = oldSliderValue;
@@ -108,7 +108,7 @@ public class DailyBonusView : MonoBehaviour {
 	
 	private void OnClickGetBtn(){
 		// Cleared so a second tap cannot claim the bonus again.
-		setBtn.methodToInvoke = string.Empty;
+		getBtn.methodToInvoke = string.Empty;
 		dailyBonusDel();
 	}
 	

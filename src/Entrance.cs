@@ -15,8 +15,7 @@ public class Entrance : MonoBehaviour
 
     private void InitUIManager()
     {
-        var uimanagerPrefab = transform.FindChild("UI Manager").gameObject;
-        Global.UIManager = uimanagerPrefab.GetComponent<UIManager>();
+        Global.UIManager = transform.FindChild("UI Manager").gameObject.GetComponent<UIManager>();
 
         //关联uimanager 对象Uicamera
         var uiCamera = gameObject.GetComponent<Camera>();

@@ -16,7 +16,7 @@ public class FullBarView : MonoBehaviour {
 		slider = transform.FindChild("slider").GetComponent<UISlider>();
 		fullBarAnim = GameObject.Instantiate(Resources.Load("Prefab/Effect/full_bar_anim")) as GameObject;
 		fullBarAnim.transform.parent = transform;
-		fullBarAnim.gameObject.SetActiveRecursively(false);
+		fullBarAnim.SetActiveRecursively(false);
 		state_empty = transform.FindChild("full_state_empty").gameObject;
 		state_full = transform.FindChild("full_state_full").gameObject;
 		
@@ -34,11 +34,11 @@ public class FullBarView : MonoBehaviour {
 	}
 	
 	public void ShowAnimation(){
-		fullBarAnim.gameObject.SetActiveRecursively(true);
+		fullBarAnim.SetActiveRecursively(true);
 	}
 	
 	public void HideAnimation(){
-		fullBarAnim.gameObject.SetActiveRecursively(false);
+		fullBarAnim.SetActiveRecursively(false);
 	}
 	
 	public void SetValue(float points){

@@ -29,13 +29,12 @@ public class JackpotOverView : MyBehaviour {
     }
 
     void CreateCoin() {
-        GameObject go = Global.loader.Get("coin");
+        GameObject coin = Global.loader.Get("coin");
 
-        go.transform.parent = this.transform;
-        go.transform.localScale *= 1.5f;
-        go.layer = myGameObject.layer;
-        JackpotOverCoinView c = go.AddComponent<JackpotOverCoinView>();
-        c.Move();
+        coin.transform.parent = this.transform;
+        coin.transform.localScale *= 1.5f;
+        coin.layer = myGameObject.layer;
+        coin.AddComponent<JackpotOverCoinView>().Move();
     }
 
     public void Open(){

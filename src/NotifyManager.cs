@@ -15,7 +15,7 @@ public class NotifyManager : MonoBehaviour, IEventListener
     /// Monster unlock texts. Shown only while notifyQueue is empty.
     /// </summary>
     private Queue notifyMonsterQueue;    /* 解锁怪物通知队列 */
-    private GameObject checkEffect;
+    private GameObject currentNotice;
 
     public enum NotifyState
     {
@@ -108,18 +108,18 @@ public class NotifyManager : MonoBehaviour, IEventListener
 
     public void Show()
     {
-        // Only one notice is on screen at a time. checkEffect compares equal to null again once
+        // Only one notice is on screen at a time. currentNotice compares equal to null again once
         // Unity destroys the notice object.
         if (Global.GameState == GameState.State.GameStart
-            && checkEffect == null)
+            && currentNotice == null)
         {
             if (notifyQueue.Count > 0)
             {
-                checkEffect = UnityFactory.Notify(notifyQueue.Dequeue().ToString());
+                currentNotice = UnityFactory.Notify(notifyQueue.Dequeue().ToString());
             }
             else if (notifyMonsterQueue.Count > 0)
             {
-                checkEffect = UnityFactory.Notify_UnlockMonster(notifyMonsterQueue.Dequeue().ToString());
+                currentNotice = UnityFactory.Notify_UnlockMonster(notifyMonsterQueue.Dequeue().ToString());
             }
         }
     }

@@ -10,9 +10,6 @@ public class ResourceLoader : MonoBehaviour {
 	Transform model;
 	Transform resource;
 	Transform coin_pool;
-	static Dictionary<string, int> ex;
-	static Dictionary<string, int> ey;
-	static Dictionary<string, int> ez;
 	void Awake () {
 		model = GameObject.Find ("Model").transform;
 		resource = this.transform;
@@ -38,9 +35,9 @@ public class ResourceLoader : MonoBehaviour {
 		case "coin_sliver":
 			if(coin_pool.FindChild(name)==null)
 			{
-				GameObject new_obj = GameObject.Instantiate (Resources.Load ("Prefab/Coin/"+name)) as GameObject;
-				new_obj.transform.parent = coin_pool;
-				new_obj.name=name;
+				GameObject newCoin = GameObject.Instantiate (Resources.Load ("Prefab/Coin/"+name)) as GameObject;
+				newCoin.transform.parent = coin_pool;
+				newCoin.name=name;
 			}
 			// Only finds the first child with that name, so the pool never hands the same coin
 			// twice while it is moved out elsewhere; when none remain a new one is made.
@@ -97,12 +94,12 @@ public class ResourceLoader : MonoBehaviour {
 		switch (obj.name) {
 			case "coin":
 			case "coin_sliver":
-			Transform transform=obj.transform;
+			Transform coinTransform=obj.transform;
 			// Reset so a reused coin comes back unmoved, unrotated and at unit scale.
-			transform.parent=coin_pool;
-			transform.localPosition=Vector3.zero;
-			transform.rotation=Quaternion.Euler(Vector3.zero);
-			transform.localScale=new Vector3(1f, 1f, 1f);
+			coinTransform.parent=coin_pool;
+			coinTransform.localPosition=Vector3.zero;
+			coinTransform.rotation=Quaternion.Euler(Vector3.zero);
+			coinTransform.localScale=new Vector3(1f, 1f, 1f);
 			obj.layer=coin_pool.gameObject.layer;
 				break;
 			default:

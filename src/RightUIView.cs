@@ -73,7 +73,7 @@ public class RightUIView : MonoBehaviour
     {
         if (userModel.leftWallTime > 0)
         {
-            time_wall.Text = Utili.ConvertInt2ShortTime(userModel.leftWallTime).ToString();
+            time_wall.Text = Utili.ConvertInt2ShortTime(userModel.leftWallTime);
         }
         else
         {
@@ -82,7 +82,7 @@ public class RightUIView : MonoBehaviour
 
         if (userModel.left777Time > 0)
         {
-            time_777.Text = Utili.ConvertInt2ShortTime(userModel.left777Time).ToString();
+            time_777.Text = Utili.ConvertInt2ShortTime(userModel.left777Time);
         }
         else
         {

@@ -274,10 +274,9 @@ public class TopUIView : MonoBehaviour
         userCoin.Text = Global.UserData.coin.ToString();
 
        
-        float xpPercent = (float)Global.UserData.xp;
-        float xpLevelPercent = (float)SystemConfig.GetLevelById(Global.UserData.level).Count;
-        float percent =  xpPercent / xpLevelPercent;
-        userXpBar.Value = percent;
+        float xp = Global.UserData.xp;
+        float levelXp = SystemConfig.GetLevelById(Global.UserData.level).Count;
+        userXpBar.Value = xp / levelXp;
     }
 
     public void Show()
