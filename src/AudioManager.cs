@@ -330,8 +330,8 @@ public class AudioManager : MonoBehaviour, IEventListener
         AudioSource source;
 
         // A single object named "main" holds the music source and is reused on later calls.
-        Transform go = audioContainer.transform.FindChild("main");
-        if (go == null)
+        Transform main = audioContainer.transform.FindChild("main");
+        if (main == null)
         {
             GameObject goM = new GameObject();
             goM.name = "main";
@@ -343,7 +343,7 @@ public class AudioManager : MonoBehaviour, IEventListener
         }
         else
         {
-            GameObject goM = go.gameObject;
+            GameObject goM = main.gameObject;
             source = goM.GetComponent<AudioSource>();
         }
         source.clip = mainMusicList[Random.Range(0, mainMusicList.Length)];
@@ -355,12 +355,12 @@ public class AudioManager : MonoBehaviour, IEventListener
     //关闭MainMusic
     private void CloseMainMusic()
     {
-        Transform go = audioContainer.transform.FindChild("main");
-        if (go != null)
+        Transform main = audioContainer.transform.FindChild("main");
+        if (main != null)
         {
             // The music object is destroyed rather than stopped, so the next OpenMainMusic builds
             // it again.
-            Destroy(go.gameObject);
+            Destroy(main.gameObject);
         }
     }
 

@@ -72,26 +72,26 @@ public class UnityFactory : MonoBehaviour {
             // last save. For example, 1200 + 95.6 gives 1296 after Convert.ToInt32 rounds.
             Global.UserData.totalOnlineTime = Convert.ToInt32(Global.UserData.lastTotalOnlineTime + Time.time);
 			PusherCoinModel coin;
-			PusherItemModel it;
+			PusherItemModel item;
 			string json;
 			
-			foreach (CoinView c in coins)
+			foreach (CoinView coinView in coins)
 			{
 				// Null entries are skipped, and destroyed Unity objects also compare equal to
 				// null.
-				if (c != null)
+				if (coinView != null)
 				{
 					coin = new PusherCoinModel();
 					
 					// Values are rounded to two decimals through a string, so 1.23456 becomes
 					// "1.23" and then 1.23. The format and the parse both use the current culture.
-					coin.p_x = double.Parse(c.transform.position.x.ToString("0.00"));
-					coin.p_y = double.Parse(c.transform.position.y.ToString("0.00"));
-					coin.p_z = double.Parse(c.transform.position.z.ToString("0.00"));
+					coin.p_x = double.Parse(coinView.transform.position.x.ToString("0.00"));
+					coin.p_y = double.Parse(coinView.transform.position.y.ToString("0.00"));
+					coin.p_z = double.Parse(coinView.transform.position.z.ToString("0.00"));
 					// Euler angles come back in degrees, in the range 0 to 360.
-					coin.r_x = double.Parse(c.transform.rotation.eulerAngles.x.ToString("0.00"));
-					coin.r_y = double.Parse(c.transform.rotation.eulerAngles.y.ToString("0.00"));
-					coin.r_z = double.Parse(c.transform.rotation.eulerAngles.z.ToString("0.00"));
+					coin.r_x = double.Parse(coinView.transform.rotation.eulerAngles.x.ToString("0.00"));
+					coin.r_y = double.Parse(coinView.transform.rotation.eulerAngles.y.ToString("0.00"));
+					coin.r_z = double.Parse(coinView.transform.rotation.eulerAngles.z.ToString("0.00"));
 
 
                     Global.UserData.userPusherCoins.Add(coin);
@@ -100,20 +100,20 @@ public class UnityFactory : MonoBehaviour {
 
 			Global.UserData.userPusherItems = new List<PusherItemModel>();
 			
-			foreach (ItemView i in collections)
+			foreach (ItemView itemView in collections)
 			{
-				if (i != null)
+				if (itemView != null)
 				{
-					it = new PusherItemModel();
-					it.id = i.itemId;
-					it.p_x = double.Parse(i.transform.position.x.ToString("0.00"));
-					it.p_y = double.Parse(i.transform.position.y.ToString("0.00"));
-					it.p_z = double.Parse(i.transform.position.z.ToString("0.00"));
-					it.r_x = double.Parse(i.transform.rotation.eulerAngles.x.ToString("0.00"));
-					it.r_y = double.Parse(i.transform.rotation.eulerAngles.y.ToString("0.00"));
-					it.r_z = double.Parse(i.transform.rotation.eulerAngles.z.ToString("0.00"));
+					item = new PusherItemModel();
+					item.id = itemView.itemId;
+					item.p_x = double.Parse(itemView.transform.position.x.ToString("0.00"));
+					item.p_y = double.Parse(itemView.transform.position.y.ToString("0.00"));
+					item.p_z = double.Parse(itemView.transform.position.z.ToString("0.00"));
+					item.r_x = double.Parse(itemView.transform.rotation.eulerAngles.x.ToString("0.00"));
+					item.r_y = double.Parse(itemView.transform.rotation.eulerAngles.y.ToString("0.00"));
+					item.r_z = double.Parse(itemView.transform.rotation.eulerAngles.z.ToString("0.00"));
 					
-					Global.UserData.userPusherItems.Add(it);
+					Global.UserData.userPusherItems.Add(item);
 				}
 			}
 			
