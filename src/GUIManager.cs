@@ -490,7 +490,7 @@ public class GUIManager : MonoBehaviour, IEventListener
             case 10:
                 EventManager.Instance.SendEvent(new GameEvent("add_wall_time", Config.WALL_TIME));
                 UITutorialtip tip = Global.loader.Get(Config.UI_TUTORIAL_TIP, true).AddComponent<UITutorialtip>();
-                tip.getreward = NextTutorialStep;
+                tip.GotoTipNext = NextTutorialStep;
                 break;
             default:
                 Global.TutorialStep = Config.TUTORIAL_TOTAL_STEP;

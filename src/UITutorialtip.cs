@@ -3,7 +3,7 @@ using UnityEngine;
 public class UITutorialtip : MonoBehaviour {
 
 	public delegate void OnClickGetReward();
-	public OnClickGetReward getreward;
+	public OnClickGetReward GotoTipNext;
 	private UIButton btn;
 	void Awake(){
 		btn = transform.Find("back").GetComponent<UIButton>();
@@ -12,7 +12,7 @@ public class UITutorialtip : MonoBehaviour {
 	}
 	public void Close(){
 
-		getreward();
+		GotoTipNext();
 		Destroy(gameObject);
 	}
 
